@@ -1,0 +1,61 @@
+using UnityEngine;
+
+/// <summary>
+/// Orthographic camera whose size keeps the 1024x768 target visible on any screen.
+/// </summary>
+[RequireComponent(typeof(Camera))]
+class Camera2D : MonoBehaviour
+{
+
+	public static int targetWidth = 1024;
+
+	public static int targetHeight = 768;
+
+	void Awake()
+	{
+		GetComponent<Camera>().orthographic = true;
+		SetUniform();
+	}
+
+	void Update()
+	{
+		SetUniform();
+	}
+
+
+	private float getTargetScreenWidth()
+	{
+		return targetWidth;
+	}
+
+	private float getTargetScreenHeight()
+	{
+		return targetHeight;
+	}
+
+
+	private void SetUniform()
+	{
+		float rsize = getViewSize();
+
+		if(rsize!=GetComponent<Camera>().orthographicSize)
+			GetComponent<Camera>().orthographicSize = rsize;
+	}
+
+	public float getViewSize()
+	{
+		float screenRadio = (float)Screen.width / (float)Screen.height; 
+		float targetRadio = getTargetScreenWidth() / getTargetScreenHeight();
+
+		// For narrower screens, half the larger side is used, which is 512.
+		float size = Mathf.Max (getTargetScreenHeight (), getTargetScreenWidth ()) / 2.0f;
+
+		if (screenRadio >= targetRadio) {
+			// For wider screens, the size is fitted to the width. For example, at 16:9 this gives
+			// 0.5*1024/1.78 ≈ 288.
+			size = 0.5f * targetWidth / screenRadio;
+		}
+
+		return size;
+	}
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class ObjectCompensator : ObjBase {
+
+	public Vector3 rateXYZ=new Vector3(0.5f,0.5f,0.5f);
+	
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		// Each frame pulls local rotation x, y and z back by the world rotation scaled by rate and
+		// frame time.
+		Vector3 rate=rateXYZ*Time.deltaTime;
+		// The parent must exist; a root object fails here before the check.
+		if(transform.parent.gameObject!=null){
+			Quaternion rotation=transform.rotation;
+			Quaternion parentRotation=transform.localRotation;
+			transform.localRotation=new Quaternion(parentRotation.x-rotation.x*rate.x,
+			                                       parentRotation.y-rotation.y*rate.y,
+			                                       parentRotation.z-rotation.z*rate.z,
+			                                       rotation.w);
+		}
+	}
+}

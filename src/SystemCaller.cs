@@ -1,0 +1,140 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+
+public class SystemCaller : SingletonNoMono<SystemCaller>
+{
+    
+    AndroidJavaClass mJavaClass;
+    AndroidJavaObject mJavaObject;
+    AndroidJavaClass mOrderListClass;
+    AndroidJavaClass mUmengClass;
+    AndroidJavaClass mTelephoneClass;
+    public SystemCaller()
+    {
+        try
+        { 
+            // Each lookup can throw when not running on Android; the empty catch leaves the rest
+            // null, so later calls that don't catch will throw.
+            mJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            mJavaObject = mJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+            mOrderListClass = new AndroidJavaClass("com.Unity.Purchase.OrderItemMap");
+            mUmengClass = new AndroidJavaClass("com.Funny.UMeng_SDK");
+            mTelephoneClass = new AndroidJavaClass("com.Funny.TelephoneUtils");
+
+        }
+        catch
+        {
+        }
+    }
+   
+    public void ShowQuitPanel()
+    {
+        AndroidExit();
+    }
+    public void AndroidExit()
+    {
+        mJavaObject.Call("QuitGame");
+    }
+    void OnQuitConfirm(GameObject go)
+    {
+        Application.Quit();
+    }
+
+    /// <summary>
+    /// Returns 1 when the Java call fails, so callers see 1 off-device.
+    /// </summary>
+    public int QuitGameCtr()
+    {
+        int reault = 1;
+        try
+        {
+            reault = mJavaObject.Call<int>("QuitGameCtr");
+        }
+        catch
+        {
+        }
+        return reault;
+    }
+    public void QuitGame()
+    {
+        mJavaObject.Call("QuitGame");
+    }
+    /// <summary>
+    /// Failure returns 0, the same as the Java side answering 0.
+    /// </summary>
+    public int IsAdvCallBack()
+    {
+        int reault = 0;
+        try
+        {
+            reault = mJavaObject.Call<int>("IsAdvCallBack");
+        }
+        catch
+        {
+        }
+        return reault;
+    }
+    public void ShowADPanel(string str)
+    {
+        try
+        {
+            mJavaObject.Call("ShowADPanel", str);
+
+        }
+        catch
+        {
+        }
+    }
+    /// <summary>
+    /// The support button is shown only on 1; 0 is also the result when the call fails.
+    /// </summary>
+    public int ShowKFBtn()
+    {
+        int reault = 0;
+        try
+        {
+            reault = mJavaObject.Call<int>("ShowKFBtn");
+        }
+        catch
+        {
+        }
+        return reault;
+    }
+    public int IsAdvTableScreen()
+    {
+        int reault = 0;
+        try
+        {
+            reault = mJavaObject.Call<int>("IsAdvTableScreen");
+        }
+        catch
+        {
+        }
+        return reault;
+    }
+    public void ShowADTableScreen(string str)
+    {
+        try
+        {
+            mJavaObject.Call("ShowADTableScreen", str);
+          
+        }
+        catch
+        {
+        }
+    }
+    /// <summary>
+    /// Any exception from the Java "Shake" call is swallowed.
+    /// </summary>
+    public void VIBRATE()
+    {
+        try
+        {
+            mJavaObject.Call("Shake");
+        }
+        catch (Exception)
+        {
+        }
+    }
+}
