@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using RalriNia;
-using Servers;
 
 /// <summary>
 /// Base enemy: it aims at the camera, fires bullets on a cooldown and can be destroyed by a tap.

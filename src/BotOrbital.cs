@@ -1,5 +1,4 @@
 using UnityEngine;
-using Servers;
 
 using System;
 using RalriNia;

@@ -34,7 +34,7 @@ public class MenuAward : Menu
 		Close();
 
 		if (BANNER.HasRewardedVideo())
-			BANNER.ShowRewardedVideo();
+			BANNER.ShowRewardedVideo(null);
 	}
 
 	protected override void CatchMessage( string message ) 

@@ -5,7 +5,7 @@ public class TextLocalized : MonoBehaviour {
 	private string key = null;
 	private string str = null;
 	private Text text = null;
-	private Language language = null;
+	private Language? language = null;
 
 	// Update is called once per frame
 	void Update () {
