@@ -12,6 +12,7 @@ namespace Player
 		{
 			Host.Scenes ["boot"] = Boot;
 			Host.Scenes ["start"] = Start;
+			Host.Scenes ["scene"] = Map;
 		}
 
 		/// <summary>An object under the parent at a local position, with the components given.</summary>
@@ -61,6 +62,30 @@ namespace Player
 			Make ("arrow", start, new Vector3 (0, -1.5f, 0), typeof(BoxCollider), typeof(TouchObject));
 			Make ("star", start, Vector3.zero);
 			start.AddComponent<START> ();
+		}
+
+		/// <summary>
+		/// The map: SCENE with SceneMain and its camera, which circles the globe; one LABLE-tagged
+		/// marker per level around the globe, the scrolling intro text and the 3D text template.
+		/// </summary>
+		static void Map ()
+		{
+			GameObject scene = Make ("SCENE", null, Vector3.zero);
+			GameObject cam = MainCamera ("Main Camera", scene);
+			cam.transform.localPosition = new Vector3 (0, 0, -30);
+			cam.AddComponent<CameraRotor3D> ();
+			GameObject globe = Make ("GLOBE", scene, Vector3.zero);
+			LevelData[] levels = LEVELS.GetLevelDataSet ();
+			for (int i = 0; i < levels.Length; i++) {
+				float a = i * 2 * Mathf.PI / levels.Length;
+				GameObject lable = Make (levels [i].lable, globe, new Vector3 (10 * Mathf.Sin (a), 0, 10 * Mathf.Cos (a)), typeof(BoxCollider));
+				lable.tag = "LABLE";
+				lable.GetComponent<BoxCollider> ().size = new Vector3 (2, 2, 0.5f);
+				Make ("LABLE", lable, Vector3.zero);
+			}
+			Make ("text-intro", scene, Vector3.zero, typeof(ObjectText));
+			Make ("AllText3D", null, new Vector3 (0, -1000, 0), typeof(TextMesh));
+			scene.AddComponent<SceneMain> ().sceneName = "scene";
 		}
 	}
 }

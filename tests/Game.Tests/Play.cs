@@ -17,11 +17,11 @@ namespace Game.Tests
 
 		public Play ()
 		{
+			Host.Reset ();
 			DataPath = Path.Combine (Path.GetTempPath (), "game-test-" + Guid.NewGuid ().ToString ("N"));
 			Directory.CreateDirectory (DataPath);
 			Environment.SetEnvironmentVariable ("GAME_DATA_PATH", DataPath);
 			Environment.SetEnvironmentVariable ("GAME_WEB_ROOT", null);
-			Host.Reset ();
 			Host.Output = Log.Add;
 			ACCOUNT.Reset ();
 			TouchObject.ClearLock ();
