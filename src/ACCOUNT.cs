@@ -809,7 +809,7 @@ public class ACCOUNT : XMLStoreClass {
     {
         if (account == null) account = new ACCOUNT();
         if (dSinners >=0L)
-			account.record.orbitalCollected = (long)Mathf.Min(long.MaxValue, Mathf.Max( 0, account.record.orbitalCollected + dSinners));
+			account.record.orbitalCollected = Math.Min(long.MaxValue, Math.Max( 0L, account.record.orbitalCollected + dSinners));
 
         account.record.orbitalCollectedDate = DateTime.UtcNow.ToFileTimeUtc();   
     }
@@ -825,7 +825,7 @@ public class ACCOUNT : XMLStoreClass {
         RecordOrbital orbital = ORBITALS.GetRecordOrbital(GetOrbitalId());
         if (orbital != null)
         {
-            long repairDate = (long)(GetOrbitalLastRepairDate() + orbital.repairPeroid * 3600.0f * 10000000.0f);
+            long repairDate = GetOrbitalLastRepairDate() + orbital.repairPeroid * 3600L * 10000000L;
             long now = DateTime.UtcNow.ToFileTimeUtc();
             long collectedDate = account.record.orbitalCollectedDate;
             if (repairDate < now) now = repairDate;

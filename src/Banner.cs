@@ -89,8 +89,9 @@ public class BANNER : ObjBase {
         }
 
         InitUnityAds();
+        InitMyAds();
 
-        if (showBannerOnStart) CreateAdMob();
+        if (showBannerOnStart && !ACCOUNT.IsFull()) CreateAdMob();
 
         isReady = true;
 	}
@@ -157,7 +158,9 @@ public class BANNER : ObjBase {
             provider.showBanner();
         }
         else {
-			if (provider != null) provider.showBanner();
+			provider = providerInterstitial = BANNER.Root.AddComponent<BannerAdmob>();
+			provider.init(id_Android_app_id, id_Android_banner, id_Android_interstitial, AlignType.BOTTOM);
+			provider.showBanner();
         }
 
     }

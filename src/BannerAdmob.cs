@@ -38,6 +38,23 @@ public class BannerAdmob : BANNER {
 		bannerH = getBannerH();
 	}
 
+	public override void init(string publisher_id, string banner_id, string interstitial_id, AlignType align) {
+		this.align = align;
+		this.banner_id = banner_id;
+		this.interstitial_id = interstitial_id;
+		bannerView = new BannerView (banner_id, AdSize.Banner, align == AlignType.TOP ? AdPosition.Top : AdPosition.Bottom);
+		bannerView.OnAdLoaded += OnAdLoaded;
+		bannerView.OnAdFailedToLoad += OnAdFailedToLoad;
+		bannerView.OnAdOpening += OnAdOpening;
+		bannerView.OnAdClosed += OnAdClosed;
+		bannerInterstitial = new InterstitialAd (interstitial_id);
+		bannerInterstitial.OnAdLoaded += HandleOnAdLoaded;
+		bannerInterstitial.OnAdFailedToLoad += HandleOnAdFailedToLoad;
+		bannerInterstitial.OnAdOpening += HandleOnAdOpened;
+		bannerInterstitial.OnAdClosed += HandleOnAdClosed;
+		bannerInterstitial.OnAdLeavingApplication += HandleOnAdLeavingApplication;
+	}
+
 	public override void showBanner() {
 		lastRequestTime = -1.0f;
 		if (visible) return;

@@ -40,7 +40,7 @@ public class BannerMy : BANNER {
 	/// States are loaded before the ad list is requested, so the first GetNextAds call can already
 	/// see saved show dates.
 	/// </summary>
-	public override void init(string id)
+	public override void init(RecordAds ads)
 	{
 		OutDebug ("--INIT BannerMy--");
 
@@ -211,7 +211,7 @@ public class BannerMy : BANNER {
 		if (state == null || ads == null)
 			return DateTime.UtcNow;
 
-		int day_mins = 24 * 60 * 60;
+		int day_mins = 24 * 60;
 		int delta_mins = state.clicked ? day_mins : ads.delay_mins;
 		return DateTime.FromFileTimeUtc (state.date).AddMinutes (delta_mins);
 	}

@@ -67,7 +67,7 @@ public class Container2D : ObjBase {
 	
 	public static void Clear() {
 		if(container2D != null) {
-			for(int i=0; i<container2D.transform.childCount; i++) {
+			for(int i=container2D.transform.childCount-1; i>=0; i--) {
 				GameObject obj = container2D.transform.GetChild(i).gameObject;
 				ObjBase.Delete(obj);
 			}

@@ -41,6 +41,8 @@ public class ControlRating : ObjBase {
     }
 
     private void Redraw() {
+        txt.setTextAll(RATINGS.getRating().name.getString());
+        txt.redraw();
     }
     
 }

@@ -142,7 +142,8 @@ public class MenuResults : ObjBase {
           // For example, minSinners 500 with 320 collected gives 180. A negative result is not
           // clamped.
           long need = nextAvailableLevel.minSinners - collected;
-          Debug.LogError("MenuResults.cs:=> "+PUBLIC.insertString(strNeed.getString(), '%', Tools.longToString(need)));
+          txtNeed.setTextAll(PUBLIC.insertString(strNeed.getString(), '%', Tools.longToString(need)));
+          txtNeed.redraw();
         }  else {
           // Nothing is left to unlock, so the hint is removed.
           txtNeed.delete();
@@ -153,7 +154,7 @@ public class MenuResults : ObjBase {
           Vector3 testPosNext = new Vector3(0,-75,0);
           this.Set3DTextBest("下一关!!!",testPosNext,TextAnchor.MiddleCenter,Color.red, 100);
         }
-        Debug.LogError("MenuResults.cs:=> "+strNext.getString()+availableLevel.cityName.getString());
+        txtNext.setTextAll(strNext.getString()+availableLevel.cityName.getString());
         txtNext.redraw();
         txtNeed.delete();
       }

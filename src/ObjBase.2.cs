@@ -459,7 +459,7 @@ public class SceneGame : SCENE
 		txtTitle.redraw();
 
 		txtCount = createObjectText (title, 20, FONT.FontType.RED, Container2D.getContainer());
-		Debug.LogError("MenuResults.cs:=> " +BLD_PREFIX.getString()+"0 : "+items.Length.ToString());
+		txtCount.setTextAll(BLD_PREFIX.getString()+"0 : "+items.Length.ToString());
 		txtCount.setAlign (FONT.Align.LEFT);
 		txtCount.transform.localPosition = txtTitle.transform.localPosition + Vector3.down * 20;
 		txtCount.redraw();
@@ -574,6 +574,8 @@ public class SceneGame : SCENE
 			if (count != countBuilds)
 			{
 				countBuilds = count;
+				txtCount.setTextAll(BLD_PREFIX.getString()+count+" : "+items.Length);
+				txtCount.redraw();
 				darkenSky();
 
 				// Results open once every item captured at Init is gone, even if the timer has not

@@ -478,13 +478,9 @@ public class ObjectText : ObjBase
     }
 
 
-    /// <summary>
-    /// Walks forward over children, which relies on Delete not removing them from the hierarchy
-    /// straight away.
-    /// </summary>
     static void deleteChilds(GameObject obj)
     {
-        for (var i = 0; i < obj.transform.childCount; i++)
+        for (var i = obj.transform.childCount - 1; i >= 0; i--)
         {
             Delete(obj.transform.GetChild(i).gameObject);
         }

@@ -79,7 +79,7 @@ public class SFXExplosion : TouchObject {
     }
 
     private void deleteChilds() {
-        for (int i = 0; i < transform.childCount; i++) {
+        for (int i = transform.childCount - 1; i >= 0; i--) {
             ObjBase.Delete(transform.GetChild(i).gameObject);
         }
     }

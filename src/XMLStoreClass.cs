@@ -10,8 +10,8 @@ using UnityEngine;
 namespace RalriNia
 {
 	/// <summary>
-	/// Keeps objects as encrypted XML files in the persistent data folder. A file holds the 16-byte
-	/// IV, then the AES-256-CBC cipher text of the XML, under the key this class holds.
+	/// Keeps objects as encrypted XML files in the persistent data folder. A file is text: the Base64
+	/// of the 16-byte IV, then the AES-256-CBC cipher text of the XML, under the key this class holds.
 	/// </summary>
 	public class XMLStoreClass
 	{
@@ -39,11 +39,7 @@ namespace RalriNia
 				aes.Key = KEY;
 				byte[] data = aes.EncryptCbc(xml.ToArray(), aes.IV);
 				Directory.CreateDirectory(getPath());
-				using (FileStream fs = File.Create(getPath() + fileName))
-				{
-					fs.Write(aes.IV, 0, aes.IV.Length);
-					fs.Write(data, 0, data.Length);
-				}
+				File.WriteAllText(getPath() + fileName, Convert.ToBase64String([.. aes.IV, .. data]));
 			}
 		}
 
@@ -58,7 +54,7 @@ namespace RalriNia
 				return null;
 			try
 			{
-				byte[] bytes = File.ReadAllBytes(file);
+				byte[] bytes = Convert.FromBase64String(File.ReadAllText(file));
 				using (Aes aes = Aes.Create())
 				{
 					aes.Key = KEY;

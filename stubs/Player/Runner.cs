@@ -81,7 +81,7 @@ namespace Player
 			    && float.TryParse (xy [1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
 				point = new Vector3 (x, y, 0);
 			else {
-				GameObject target = GameObject.Find (arg);
+				GameObject target = Find (arg);
 				if (target == null || Camera.main == null) {
 					Host.Output ("no active object " + arg + " to tap");
 					return;
@@ -97,15 +97,30 @@ namespace Player
 			Frames (1);
 		}
 
-		/// <summary>Invokes the onClick of the active UI Button with that name.</summary>
+		/// <summary>An active object by name, or by a path "PARENT/CHILD" from an object with the first name.</summary>
+		public static GameObject Find (string path)
+		{
+			string[] parts = path.Split (new[] { '/' }, 2);
+			foreach (Object o in Object.FindObjectsOfType (typeof(GameObject))) {
+				GameObject go = (GameObject)o;
+				if (go.name != parts [0])
+					continue;
+				Transform t = parts.Length > 1 ? go.transform.Find (parts [1]) : go.transform;
+				if (t != null && t.gameObject.activeInHierarchy)
+					return t.gameObject;
+			}
+			return null;
+		}
+
+		/// <summary>Invokes the onClick of the active UI Button with that name (or path).</summary>
 		void Click (string name)
 		{
-			foreach (Object b in Object.FindObjectsOfType (typeof(Button)))
-				if (b.name == name) {
-					((Button)b).onClick.Invoke ();
-					Frames (1);
-					return;
-				}
+			GameObject target = Find (name);
+			if (target != null && target.GetComponent<Button> () != null) {
+				target.GetComponent<Button> ().onClick.Invoke ();
+				Frames (1);
+				return;
+			}
 			Host.Output ("no active button " + name);
 		}
 

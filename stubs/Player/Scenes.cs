@@ -6,13 +6,14 @@ using UnityEngine.UI;
 
 namespace Player
 {
-	public static class Scenes
+	public static partial class Scenes
 	{
 		public static void Register ()
 		{
 			Host.Scenes ["boot"] = Boot;
 			Host.Scenes ["start"] = Start;
 			Host.Scenes ["scene"] = Map;
+			RegisterLevels ();
 		}
 
 		/// <summary>An object under the parent at a local position, with the components given.</summary>
@@ -72,7 +73,7 @@ namespace Player
 		{
 			GameObject scene = Make ("SCENE", null, Vector3.zero);
 			GameObject cam = MainCamera ("Main Camera", scene);
-			cam.transform.localPosition = new Vector3 (0, 0, -30);
+			cam.transform.localPosition = new Vector3 (0, 0, -80);
 			cam.AddComponent<CameraRotor3D> ();
 			GameObject globe = Make ("GLOBE", scene, Vector3.zero);
 			LevelData[] levels = LEVELS.GetLevelDataSet ();
@@ -83,8 +84,13 @@ namespace Player
 				lable.GetComponent<BoxCollider> ().size = new Vector3 (2, 2, 0.5f);
 				Make ("LABLE", lable, Vector3.zero);
 			}
-			Make ("text-intro", scene, Vector3.zero, typeof(ObjectText));
-			Make ("AllText3D", null, new Vector3 (0, -1000, 0), typeof(TextMesh));
+			// The orbital satellite: BotOrbital swaps its one child for the station's skin.
+			GameObject satellite = Make ("SATELLITE", scene, new Vector3 (0, 14, 0));
+			Make ("skin", satellite, Vector3.zero);
+			satellite.AddComponent<BotOrbital> ();
+			// The intro ticker rides with the camera beyond the globe, so its collider never covers a marker.
+			Make ("text-intro", cam, new Vector3 (0, 0, 100), typeof(ObjectText));
+			Make ("AllText3D", scene, new Vector3 (0, -1000, 0), typeof(TextMesh));
 			scene.AddComponent<SceneMain> ().sceneName = "scene";
 		}
 	}

@@ -13,12 +13,16 @@ namespace UnityEngine
 		public float nearClipPlane = 0.3f;
 		public float farClipPlane = 1000f;
 
-		/// <summary>The first enabled camera tagged MainCamera.</summary>
+		/// <summary>
+		/// An enabled camera tagged MainCamera; of several (Unity leaves which one open), the one
+		/// made last, so a scene loaded on top of another looks through its own camera.
+		/// </summary>
 		public static Camera main {
 			get {
-				foreach (Camera c in allCameras)
-					if (c.tag == "MainCamera")
-						return c;
+				Camera[] all = allCameras;
+				for (int i = all.Length - 1; i >= 0; i--)
+					if (all [i].tag == "MainCamera")
+						return all [i];
 				return null;
 			}
 		}
@@ -110,10 +114,9 @@ namespace UnityEngine
 			if (disc < 0)
 				return -1f;
 			float sq = (float)Math.Sqrt (disc);
+			// As in Unity, a cast that starts inside a collider does not hit it
 			float t = -b - sq;
-			if (t < 0)
-				t = -b + sq;
-			return t;
+			return t < 0 ? -1f : t;
 		}
 
 		/// <summary>A slab test in the box's own space, scale included.</summary>
@@ -143,8 +146,9 @@ namespace UnityEngine
 			}
 			if (tMax < tMin || tMax < 0)
 				return -1f;
-			// ld is the world direction's length in local units, so t is already a world distance
-			return tMin >= 0 ? tMin : tMax;
+			// ld is the world direction's length in local units, so t is already a world distance; as in
+			// Unity, a cast that starts inside the box does not hit it
+			return tMin >= 0 ? tMin : -1f;
 		}
 
 		static float Grow (float grow, float scale) { return scale == 0 ? 0 : grow / Math.Abs (scale); }

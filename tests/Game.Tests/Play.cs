@@ -25,6 +25,7 @@ namespace Game.Tests
 			Host.Output = Log.Add;
 			ACCOUNT.Reset ();
 			TouchObject.ClearLock ();
+			UnityEngine.Purchasing.Store.Pays = false;
 		}
 
 		public Play Start (string scene)

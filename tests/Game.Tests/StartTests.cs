@@ -20,6 +20,9 @@ namespace Game.Tests
 			Assert.Equal ("9 000 ", Play.Find ("COUNTER-SINNERS(Clone)").GetComponentInChildren<TextMesh> ().text);
 			Assert.Single (Camera.allCameras);
 			Assert.Equal ("SCENE", Camera.main.transform.parent.name);
+			// The map camera has turned to the city to play next, which is now in the middle of the screen.
+			Vector3 target = Camera.main.WorldToScreenPoint (Play.Find (LEVELS.getAvailableLevel ().lable).transform.position);
+			Assert.Equal (Screen.width / 2f, target.x, 1);
 			Assert.NotNull (Play.Find ("START"));
 			play.Do ("tap arrow", "wait 1");
 			Assert.Null (Play.Find ("START"));
