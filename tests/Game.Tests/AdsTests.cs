@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Text;
 using System.Xml.Serialization;
 using RalriNia;
@@ -16,27 +15,19 @@ namespace Game.Tests
 		const string AdList = "https://www.ads-host.example/data-apps/apps-ads.xml";
 
 		/// <summary>
-		/// A fresh engine and data folder, with BANNER's statics (loaded config, timers), the session's
-		/// award count and rating and the language as at the program's start: the game never resets them.
+		/// A fresh session with BANNER's statics (loaded config, timers) as at the program's start: the
+		/// game never resets them.
 		/// </summary>
 		static Play Fresh ()
 		{
 			Play play = new Play ();
-			SetStatic (typeof(BANNER), "recordAds", null);
-			SetStatic (typeof(BANNER), "ieLoadAdsFromUrl", null);
-			SetStatic (typeof(BANNER), "isReady", false);
-			SetStatic (typeof(BANNER), "showBannerOnStart", false);
-			SetStatic (typeof(BANNER), "lastInterstitialTime", -BANNER.minInterstitialDelay / 2.0f);
-			SetStatic (typeof(BANNER), "lastVideoTime", 0.0f);
-			SetStatic (typeof(SCENE), "award", 0);
-			SetStatic (typeof(SCENE), "ratingN", -1);
-			PUBLIC.language = Language.NONSET;
+			Play.SetStatic (typeof(BANNER), "recordAds", null);
+			Play.SetStatic (typeof(BANNER), "ieLoadAdsFromUrl", null);
+			Play.SetStatic (typeof(BANNER), "isReady", false);
+			Play.SetStatic (typeof(BANNER), "showBannerOnStart", false);
+			Play.SetStatic (typeof(BANNER), "lastInterstitialTime", -BANNER.minInterstitialDelay / 2.0f);
+			Play.SetStatic (typeof(BANNER), "lastVideoTime", 0.0f);
 			return play;
-		}
-
-		static void SetStatic (Type type, string name, object value)
-		{
-			type.GetField (name, BindingFlags.NonPublic | BindingFlags.Static).SetValue (null, value);
 		}
 
 		/// <summary>A fresh web folder named by GAME_WEB_ROOT.</summary>
@@ -86,14 +77,6 @@ namespace Game.Tests
 		static List<RecordAdsState> SavedStates ()
 		{
 			return (List<RecordAdsState>)XMLStoreClass.LoadFromEncrypted (typeof(List<RecordAdsState>), "ads_states");
-		}
-
-		/// <summary>The first levels destroyed; three leave the award due on the map.</summary>
-		static void Destroyed (int count)
-		{
-			LevelData[] levels = LEVELS.GetLevelDataSet ();
-			for (int i = 0; i < count; i++)
-				ACCOUNT.AddResults (levels [i].id, levels [i].population);
 		}
 
 		static bool Logged (Play play, string line)
@@ -159,11 +142,11 @@ namespace Game.Tests
 		public void MapShowsTheInterstitialThenChecksTheAward ()
 		{
 			Play play = Fresh ();
-			Destroyed (2);
+			Play.Destroyed (2);
 			play.Start ("scene");
 			play.Do ("wait 95");
 			Assert.True (BANNER.HasInterstitial ());
-			Destroyed (3);
+			Play.Destroyed (3);
 			play.Do ("tap settings", "tap ru");
 
 			while (!play.Log.Exists (l => l.EndsWith (" opened")))
@@ -179,7 +162,7 @@ namespace Game.Tests
 		{
 			Play play = Fresh ();
 			ServeOwnAds (Web (), Ad ("planes", 30), Ad ("boats", 30));
-			Destroyed (3);
+			Play.Destroyed (3);
 			play.Start ("scene");
 			play.Do ("wait 1");
 			Assert.NotNull (Play.Find ("MENU-AWARD-EXTERMS"));
@@ -231,7 +214,7 @@ namespace Game.Tests
 		{
 			Play play = Fresh ();
 			LevelData[] levels = LEVELS.GetLevelDataSet ();
-			Destroyed (3);
+			Play.Destroyed (3);
 			ACCOUNT.AddWeaponCount ("ID_EXTERMS_BANG", 1);
 			play.Start (levels [3].scene);
 			play.Do ("wait 1.1", "tap bang", "tap building-1", "tap building-2", "tap building-3", "tap building-4", "wait 2");

@@ -6,20 +6,7 @@ namespace Game.Tests
 {
 	public class LevelTests
 	{
-		/// <summary>An active object by its name, then the path below it.</summary>
-		static GameObject At (string path)
-		{
-			string[] parts = path.Split (new[] { '/' }, 2);
-			GameObject go = Play.Find (parts [0]);
-			if (go == null || parts.Length == 1)
-				return go;
-			Transform t = go.transform.Find (parts [1]);
-			return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
-		}
-
-		static string Shown (string path) { return At (path).GetComponentInChildren<TextMesh> ().text; }
-
-		static float Fill (string bar) { return At (bar + "/fill").transform.localScale.x; }
+		static float Fill (string bar) { return Play.Find (bar + "/fill").transform.localScale.x; }
 
 		/// <summary>
 		/// Taps, then one more frame: a tapped building falls in the frame after the press (the touch
@@ -51,7 +38,7 @@ namespace Game.Tests
 
 		static int Kills ()
 		{
-			return int.Parse (Shown ("COUNTER-SINNERS(Clone)").Replace (" ", ""));
+			return int.Parse (Play.Shown ("COUNTER-SINNERS(Clone)").Replace (" ", ""));
 		}
 
 		[Fact]
@@ -67,13 +54,13 @@ namespace Game.Tests
 
 			Assert.Equal (levels [3].scene, SCENE.currScene.sceneName);
 			Assert.Single (UnityEngine.Object.FindObjectsOfType (typeof(SCENE)));
-			Assert.Equal ("0 ", Shown ("COUNTER-SINNERS(Clone)"));
+			Assert.Equal ("0 ", Play.Shown ("COUNTER-SINNERS(Clone)"));
 			Assert.Equal ("destroyed: 0 : 4", Destroyed ());
 			// The score bar starts empty, its star marks dimmed at the one, two and three star kills.
 			int[] stars = LEVELS.getStarsSinners (levels [3]);
 			Assert.Equal (0f, Fill ("SCORE-SCALE(Clone)"));
 			for (int i = 0; i < 3; i++) {
-				GameObject mark = At ("SCORE-SCALE(Clone)/star-" + (i + 1));
+				GameObject mark = Play.Find ("SCORE-SCALE(Clone)/star-" + (i + 1));
 				Assert.Equal (198f * stars [i] / levels [3].population, mark.transform.localPosition.x, 3);
 				Assert.Equal (0.3f, mark.GetComponent<SpriteTextureMap2D> ().getAlpha ());
 			}
@@ -81,8 +68,8 @@ namespace Game.Tests
 			Assert.Equal (1f, Fill ("HEALTH-SCALE(Clone)"));
 			Assert.Equal ("MESSAGE_EXITGAME", Play.Find ("BUTTON-CLOSE-GAME(Clone)").GetComponent<TouchObject> ().onTapMessage);
 			// In play the exterms in stock show their count, without the buy button.
-			Assert.Equal ("1", Shown ("EXTERMS-PANEL(Clone)/bang/count"));
-			Assert.Null (At ("EXTERMS-PANEL(Clone)/bang/butt"));
+			Assert.Equal ("1", Play.Shown ("EXTERMS-PANEL(Clone)/bang/count"));
+			Assert.Null (Play.Find ("EXTERMS-PANEL(Clone)/bang/butt"));
 			GameObject sky = Play.Find ("SKY-DARK(Clone)");
 			Assert.Equal (Camera.main.transform, sky.transform.parent);
 			Assert.Equal (1f, sky.GetComponent<Renderer> ().material.color.a);
@@ -101,13 +88,13 @@ namespace Game.Tests
 			Tap (play, "building-1");
 
 			Assert.Null (Play.Find ("building-1"));
-			GameObject explosion = At ("SCENE/EXPLOSION1(Clone)");
+			GameObject explosion = Play.Find ("SCENE/EXPLOSION1(Clone)");
 			Assert.NotNull (explosion.GetComponent<SFXExplosion1> ());
 			GameObject piece = Play.Find ("PIECE-1(Clone)0");
 			Vector3 from = piece.transform.position;
 			Assert.NotNull (piece.GetComponent<ObjectFallSimple> ());
 			// A quarter of the city at its full population: 12 345 / 4.
-			Assert.Equal ("3 086 ", Shown ("COUNTER-SINNERS(Clone)"));
+			Assert.Equal ("3 086 ", Play.Shown ("COUNTER-SINNERS(Clone)"));
 			Assert.Equal (3086f / 12345f, Fill ("SCORE-SCALE(Clone)"), 4);
 			Assert.Equal ("destroyed: 1 : 4", Destroyed ());
 			// One of four gone is darkness 0.5: the sky layer at 1 - 0.9 * 0.5, the light reddened.
@@ -139,8 +126,8 @@ namespace Game.Tests
 			Assert.NotNull (Camera.main.GetComponent<ObjectJump> ());
 
 			play.Do ("wait 8");
-			Assert.Equal ("YOU KILLED!", At ("MENU-RESULTS-FAILED(Clone)/txt-reason").GetComponent<ObjectText> ().getText ());
-			Assert.Equal ("你失败了！", Shown ("MENU-RESULTS-FAILED(Clone)/txt-reason"));
+			Assert.Equal ("YOU KILLED!", Play.Find ("MENU-RESULTS-FAILED(Clone)/txt-reason").GetComponent<ObjectText> ().getText ());
+			Assert.Equal ("你失败了！", Play.Shown ("MENU-RESULTS-FAILED(Clone)/txt-reason"));
 			Assert.Equal (0f, Fill ("HEALTH-SCALE(Clone)"));
 			Assert.Equal (-1, ACCOUNT.GetCollected (LEVELS.ID_BFUCK));
 		}
@@ -157,24 +144,24 @@ namespace Game.Tests
 			// The HUD has gone from the screen, all of it.
 			Transform container = Play.Find ("CONTAINER 2D").transform;
 			Assert.Equal (1, container.childCount);
-			Assert.Equal ("12 332 ", Shown ("MENU-RESULTS(Clone)/text-count"));
-			Assert.Equal ("/ 12 345 ", Shown ("MENU-RESULTS(Clone)/text-population"));
-			Assert.Equal ("12 332 ", Shown ("MENU-RESULTS(Clone)/text-best"));
-			Assert.Equal ("10", Shown ("MENU-RESULTS(Clone)/text-bonus"));
-			Assert.Equal ("stars-3.png", At ("MENU-RESULTS(Clone)/stars").GetComponent<SpriteTextureMap2D> ().getPictureName ());
-			Assert.Equal ("next city available: 关卡2", Shown ("MENU-RESULTS(Clone)/text-next"));
-			Assert.Null (At ("MENU-RESULTS(Clone)/text-need"));
+			Assert.Equal ("12 332 ", Play.Shown ("MENU-RESULTS(Clone)/text-count"));
+			Assert.Equal ("/ 12 345 ", Play.Shown ("MENU-RESULTS(Clone)/text-population"));
+			Assert.Equal ("12 332 ", Play.Shown ("MENU-RESULTS(Clone)/text-best"));
+			Assert.Equal ("10", Play.Shown ("MENU-RESULTS(Clone)/text-bonus"));
+			Assert.Equal ("stars-3.png", Play.Find ("MENU-RESULTS(Clone)/stars").GetComponent<SpriteTextureMap2D> ().getPictureName ());
+			Assert.Equal ("next city available: 关卡2", Play.Shown ("MENU-RESULTS(Clone)/text-next"));
+			Assert.Null (Play.Find ("MENU-RESULTS(Clone)/text-need"));
 
 			play.Do ("tap button-replay", "wait 3");
 			Assert.Equal ("scene-bfuck", SCENE.currScene.sceneName);
 			Assert.NotNull (Play.Find ("building-1"));
-			Assert.Equal ("0 ", Shown ("COUNTER-SINNERS(Clone)"));
+			Assert.Equal ("0 ", Play.Shown ("COUNTER-SINNERS(Clone)"));
 
 			play.Do ("tap BUTTON-CLOSE-GAME(Clone)", "wait 3");
 			Assert.IsType<SceneMain> (SCENE.currScene);
-			Assert.NotNull (At ("LABLE-BFUCK/LABLE-DESTROYED-3(Clone)"));
-			Assert.NotNull (At ("LABLE-SOCHI/LABLE-OPEN(Clone)"));
-			Assert.Equal ("12 332 ", Shown ("COUNTER-SINNERS(Clone)"));
+			Assert.NotNull (Play.Find ("LABLE-BFUCK/LABLE-DESTROYED-3(Clone)"));
+			Assert.NotNull (Play.Find ("LABLE-SOCHI/LABLE-OPEN(Clone)"));
+			Assert.Equal ("12 332 ", Play.Shown ("COUNTER-SINNERS(Clone)"));
 		}
 
 		[Fact]
@@ -185,11 +172,11 @@ namespace Game.Tests
 			TASK.reset (DateTime.Now.ToFileTimeUtc () - 1);
 			Tap (play.Start ("scene-bfuck").Do ("wait 1.1"), "bank");
 			Assert.Equal (LEVELS.ID_BFUCK, ACCOUNT.GetTask ().scene_id);
-			Assert.NotNull (At ("CONTAINER 2D/MESSAGE-BANK(Clone)"));
+			Assert.NotNull (Play.Find ("CONTAINER 2D/MESSAGE-BANK(Clone)"));
 
 			Tap (play, "building-1", "building-2", "building-3", "building-4");
 			// The award (10) and the bank bonus, half the cost of a bang (300 / 2).
-			Assert.Equal ("160", Shown ("MENU-RESULTS(Clone)/text-bonus"));
+			Assert.Equal ("160", Play.Shown ("MENU-RESULTS(Clone)/text-bonus"));
 			Assert.Equal (160, ACCOUNT.GetMoney ().ingame);
 			Assert.Null (ACCOUNT.GetTask ().scene_id);
 			Assert.True (ACCOUNT.GetTask ().date > DateTime.Now.ToFileTimeUtc ());
@@ -214,8 +201,8 @@ namespace Game.Tests
 		{
 			// Below one star (a quarter of the city) the level is lost.
 			Play play = Level ("scene-sf").Do ("tap ship", "tap building-1", "wait 30.5");
-			Assert.Equal ("TIME IS OVER!", At ("MENU-RESULTS-FAILED(Clone)/txt-reason").GetComponent<ObjectText> ().getText ());
-			Assert.Equal ("TIME IS OVER!", At ("TIME-SCALE(Clone)/txt").GetComponent<ObjectText> ().getText ());
+			Assert.Equal ("TIME IS OVER!", Play.Find ("MENU-RESULTS-FAILED(Clone)/txt-reason").GetComponent<ObjectText> ().getText ());
+			Assert.Equal ("TIME IS OVER!", Play.Find ("TIME-SCALE(Clone)/txt").GetComponent<ObjectText> ().getText ());
 			Assert.Equal (-1, ACCOUNT.GetCollected (LEVELS.ID_SF));
 
 			// Three quarters make it won; the first city, played without a star, still wants kills.
@@ -223,10 +210,10 @@ namespace Game.Tests
 			ACCOUNT.AddResults (LEVELS.ID_BFUCK, 100);
 			play.Start ("scene-sf").Do ("wait 1.1", "tap ship", "tap building-1", "tap building-2", "tap building-3", "wait 30.5");
 			Assert.Equal (2, ACCOUNT.GetStars (LEVELS.ID_SF));
-			string need = Shown ("MENU-RESULTS(Clone)/text-need");
+			string need = Play.Shown ("MENU-RESULTS(Clone)/text-need");
 			Assert.StartsWith ("kill ", need);
 			Assert.EndsWith (" monsters to open next city", need);
-			Assert.Null (At ("MENU-RESULTS(Clone)/text-next"));
+			Assert.Null (Play.Find ("MENU-RESULTS(Clone)/text-next"));
 		}
 
 		[Fact]

@@ -1,7 +1,6 @@
 // The map's jobs (issue 4) through the player's map scene: the city menu, the play button, the settings,
 // the task, the rating, the award, the counter and the intro; then the rules they rest on.
 using System;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -10,38 +9,11 @@ namespace Game.Tests
 {
 	public class MapTests
 	{
-		/// <summary>Each test is a session of its own: English, and the one-time award not yet given.</summary>
-		public MapTests ()
-		{
-			PUBLIC.language = Language.English;
-			typeof(SCENE).GetField ("award", BindingFlags.NonPublic | BindingFlags.Static).SetValue (null, 0);
-		}
-
 		static LevelData[] Levels { get { return LEVELS.GetLevelDataSet (); } }
 
 		static string Loc (string key) { return RecordLocalization.getStringLoc (key).getString (); }
 
-		/// <summary>An active object by its name, or by the name of an active object and a path below it.</summary>
-		static GameObject Find (string path)
-		{
-			string[] parts = path.Split (new[] { '/' }, 2);
-			GameObject go = Play.Find (parts [0]);
-			if (go == null || parts.Length == 1)
-				return go;
-			Transform t = go.transform.Find (parts [1]);
-			return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
-		}
-
-		static string Pic (string path) { return Find (path).GetComponent<SpriteTextureMap2D> ().getPictureName (); }
-
-		static string Shown (string path) { return Find (path).GetComponentInChildren<TextMesh> ().text; }
-
-		/// <summary>Three stars on the first levels of the play order; the next level becomes the available one.</summary>
-		static void Destroyed (int count)
-		{
-			for (int i = 0; i < count; i++)
-				ACCOUNT.AddResults (Levels [i].id, 3, Levels [i].population);
-		}
+		static string Pic (string path) { return Play.Find (path).GetComponent<SpriteTextureMap2D> ().getPictureName (); }
 
 		/// <summary>The map as the player meets it: the shade has lifted from the screen.</summary>
 		static Play Map ()
@@ -118,7 +90,7 @@ namespace Game.Tests
 		public void PlayButtonStartsTheAvailableLevel ()
 		{
 			Play play = new Play ();
-			Destroyed (1);
+			Play.Destroyed (1);
 			play.Start ("scene").Runner.Frames (2);
 
 			Assert.Equal ("STARTLEVEL:scene-sochi", Play.Find ("BUTTON-PLAY(Clone)").GetComponent<TouchObject> ().onTapMessage);
@@ -147,13 +119,13 @@ namespace Game.Tests
 
 			play.Do ("tap ru", "wait 2.5");
 			Assert.Equal (Language.Russian, PUBLIC.language);
-			Assert.StartsWith ("Земля поражена", Shown ("text-intro"));
+			Assert.StartsWith ("Земля поражена", Play.Shown ("text-intro"));
 			play.Do ("wait 1.1", "tap settings");
 			Assert.Equal ("button3.png", Pic ("MENU-SETTINGS/ru/butt"));
 
 			play.Do ("tap us", "wait 2.5");
 			Assert.Equal (Language.English, PUBLIC.language);
-			Assert.StartsWith ("Mother Eath", Shown ("text-intro"));
+			Assert.StartsWith ("Mother Eath", Play.Shown ("text-intro"));
 		}
 
 		[Fact]
@@ -161,7 +133,7 @@ namespace Game.Tests
 		{
 			Play play = new Play ();
 			// After level 3, with a weapon so that no award is due.
-			Destroyed (3);
+			Play.Destroyed (3);
 			ACCOUNT.AddWeaponCount ("ID_EXTERMS_BANG", 1);
 			ACCOUNT.SetTask (null, DateTime.Now.AddMinutes (-1).ToFileTimeUtc ());
 			play.Start ("scene").Do ("wait 1.1");
@@ -197,14 +169,14 @@ namespace Game.Tests
 		public void RatingShowsTheRankAndFollowsItsChange ()
 		{
 			Play play = Map ().Do ("tap CONTROL-RATING(Clone)", "wait 0.1");
-			Assert.Equal ("Recruit", Shown ("MENU-RATING/txt-rating"));
+			Assert.Equal ("Recruit", Play.Shown ("MENU-RATING/txt-rating"));
 			Assert.Equal ("rating-1.png", Pic ("MENU-RATING/pic"));
-			Assert.Equal ("Recruit", Shown ("CONTROL-RATING(Clone)"));
+			Assert.Equal ("Recruit", Play.Shown ("CONTROL-RATING(Clone)"));
 
 			play.Do ("wait 2");
 			ACCOUNT.AddResults (LEVELS.ID_BFUCK, 3, 1000000);
 			play.Do ("wait 2");
-			Assert.Equal ("Private", Shown ("CONTROL-RATING(Clone)"));
+			Assert.Equal ("Private", Play.Shown ("CONTROL-RATING(Clone)"));
 
 			int from = play.Log.Count;
 			ReloadMap (play);
@@ -215,7 +187,7 @@ namespace Game.Tests
 		public void AwardArmsTheFourthLevelOnce ()
 		{
 			Play play = new Play ();
-			Destroyed (3);
+			Play.Destroyed (3);
 			play.Start ("scene").Runner.Frames (3);
 			MenuAward menu = Play.Find ("MENU-AWARD-EXTERMS").GetComponent<MenuAward> ();
 
@@ -238,7 +210,7 @@ namespace Game.Tests
 		public void FirstOrbitalIsGrantedWhenOneIsAvailable ()
 		{
 			Play play = new Play ();
-			Destroyed (4);
+			Play.Destroyed (4);
 			play.Start ("scene").Runner.Frames (3);
 
 			Assert.Equal ("ID_ORBITAL_1", ACCOUNT.GetOrbitalId ());
@@ -253,12 +225,12 @@ namespace Game.Tests
 			float x = intro.localPosition.x;
 			ACCOUNT.AddResults (LEVELS.ID_BFUCK, 1, 9000);
 			play.Do ("wait 1");
-			Assert.Equal ("0 ", Shown ("COUNTER-SINNERS(Clone)"));
+			Assert.Equal ("0 ", Play.Shown ("COUNTER-SINNERS(Clone)"));
 			Assert.Equal (x - 30, intro.localPosition.x, 0);
 
 			ACCOUNT.AddMoneyIngame (5);
 			play.Runner.Frames (1);
-			Assert.Equal ("9 000 ", Shown ("COUNTER-SINNERS(Clone)"));
+			Assert.Equal ("9 000 ", Play.Shown ("COUNTER-SINNERS(Clone)"));
 		}
 
 		[Fact]
@@ -268,7 +240,7 @@ namespace Game.Tests
 			foreach (LevelData level in Levels)
 				ACCOUNT.AddResults (level.id, 1, 1);
 			play.Start ("scene").Runner.Frames (1);
-			Assert.Equal ("INFECTION IS TEMPORARY SUSPENDED. Waiting for instructions!", Shown ("text-intro"));
+			Assert.Equal ("INFECTION IS TEMPORARY SUSPENDED. Waiting for instructions!", Play.Shown ("text-intro"));
 		}
 	}
 }

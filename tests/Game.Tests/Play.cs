@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -26,6 +27,26 @@ namespace Game.Tests
 			ACCOUNT.Reset ();
 			TouchObject.ClearLock ();
 			UnityEngine.Purchasing.Store.Pays = false;
+			// A new session: the system language English, sounds on, the one-time award not given and
+			// no rating seen yet; the game keeps these in statics for the whole run.
+			Environment.SetEnvironmentVariable ("LANG", "en_US.UTF-8");
+			PUBLIC.language = Language.NONSET;
+			ObjBase.mute = false;
+			SetStatic (typeof(SCENE), "award", 0);
+			SetStatic (typeof(SCENE), "ratingN", -1);
+		}
+
+		public static void SetStatic (Type type, string name, object value)
+		{
+			type.GetField (name, BindingFlags.NonPublic | BindingFlags.Static).SetValue (null, value);
+		}
+
+		/// <summary>The first levels of the play order destroyed with all their population.</summary>
+		public static void Destroyed (int count)
+		{
+			LevelData[] levels = LEVELS.GetLevelDataSet ();
+			for (int i = 0; i < count; i++)
+				ACCOUNT.AddResults (levels [i].id, levels [i].population);
 		}
 
 		public Play Start (string scene)
@@ -41,6 +62,10 @@ namespace Game.Tests
 			return this;
 		}
 
-		public static GameObject Find (string name) { return GameObject.Find (name); }
+		/// <summary>An active object by name, or "NAME/PATH" below an active object, as the player finds it.</summary>
+		public static GameObject Find (string path) { return Player.Runner.Find (path); }
+
+		/// <summary>The text that the object, or the text object under it, shows.</summary>
+		public static string Shown (string path) { return Find (path).GetComponentInChildren<TextMesh> ().text; }
 	}
 }

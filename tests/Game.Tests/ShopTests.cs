@@ -11,9 +11,7 @@ namespace Game.Tests
 		static Play Map (int destroyed, int coins)
 		{
 			Play play = new Play ();
-			LevelData[] levels = LEVELS.GetLevelDataSet ();
-			for (int i = 0; i < destroyed; i++)
-				ACCOUNT.AddResults (levels [i].id, levels [i].population);
+			Play.Destroyed (destroyed);
 			ACCOUNT.AddMoneyIngame (coins);
 			play.Start ("scene");
 			play.Do ("wait 1.5");
@@ -22,14 +20,14 @@ namespace Game.Tests
 
 		static string Text (string menu, string child)
 		{
-			return Play.Find (menu).transform.Find (child).GetComponent<Text> ().text;
+			return Play.Find (menu + "/" + child).GetComponent<Text> ().text;
 		}
 
 		[Fact]
 		public void ShopPanelOpensBuyAndBuysWithCoins ()
 		{
 			Play play = Map (4, 250);
-			Assert.Equal ("0", Play.Find ("quake").transform.Find ("count").GetComponentInChildren<TextMesh> ().text);
+			Assert.Equal ("0", Play.Shown ("quake/count"));
 			play.Do ("tap quake");
 
 			Assert.True (Play.Find ("MENU-BUY").activeInHierarchy);
@@ -44,7 +42,7 @@ namespace Game.Tests
 			Assert.Equal (2, ACCOUNT.GetWeaponCount ("ID_EXTERMS_QUAKE"));
 			Assert.Equal (50, ACCOUNT.GetMoney ().ingame);
 			Assert.Null (Play.Find ("MENU-BUY"));
-			Assert.Equal ("2", Play.Find ("quake").transform.Find ("count").GetComponentInChildren<TextMesh> ().text);
+			Assert.Equal ("2", Play.Shown ("quake/count"));
 			ACCOUNT.Reset ();
 			Assert.Equal (2, ACCOUNT.GetWeaponCount ("ID_EXTERMS_QUAKE"));
 		}
@@ -71,9 +69,7 @@ namespace Game.Tests
 		public void WatchingAnAdGivesOneExterm ()
 		{
 			Play play = new Play ().Start ("boot");
-			LevelData[] levels = LEVELS.GetLevelDataSet ();
-			for (int i = 0; i < 4; i++)
-				ACCOUNT.AddResults (levels [i].id, levels [i].population);
+			Play.Destroyed (4);
 			play.Do ("click btnStart", "wait 8", "tap arrow", "wait 1", "tap asteroid", "click button-ad");
 
 			Assert.Equal (1, ACCOUNT.GetWeaponCount ("ID_EXTERMS_ASTEROID"));
@@ -129,13 +125,11 @@ namespace Game.Tests
 		static Play Level (int bang, int quake, int asteroid)
 		{
 			Play play = new Play ();
-			LevelData[] levels = LEVELS.GetLevelDataSet ();
-			for (int i = 0; i < 4; i++)
-				ACCOUNT.AddResults (levels [i].id, levels [i].population);
+			Play.Destroyed (4);
 			ACCOUNT.AddWeaponCount ("ID_EXTERMS_BANG", bang);
 			ACCOUNT.AddWeaponCount ("ID_EXTERMS_QUAKE", quake);
 			ACCOUNT.AddWeaponCount ("ID_EXTERMS_ASTEROID", asteroid);
-			return play.Start (levels [4].scene).Do ("wait 1.1");
+			return play.Start (LEVELS.GetLevelDataSet () [4].scene).Do ("wait 1.1");
 		}
 
 		[Theory]
@@ -146,12 +140,12 @@ namespace Game.Tests
 		{
 			Play play = Level (2, 2, 2);
 			int buildings = GameObject.FindGameObjectsWithTag ("ITEM").Length;
-			Assert.Equal ("2", Play.Find (slot).transform.Find ("count").GetComponentInChildren<TextMesh> ().text);
+			Assert.Equal ("2", Play.Shown (slot + "/count"));
 			play.Do ("tap " + slot);
 
 			Assert.NotNull (Play.Find (exterm + "(Clone)"));
 			Assert.Equal (1, ACCOUNT.GetWeaponCount (id));
-			Assert.Equal ("1", Play.Find (slot).transform.Find ("count").GetComponentInChildren<TextMesh> ().text);
+			Assert.Equal ("1", Play.Shown (slot + "/count"));
 			play.Do ("wait 12");
 			Assert.Null (Play.Find (exterm + "(Clone)"));
 			Assert.True (GameObject.FindGameObjectsWithTag ("ITEM").Length < buildings);
