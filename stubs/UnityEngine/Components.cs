@@ -111,7 +111,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public bool loop;
 		public bool playOnAwake = true;
-		public bool mute;
 		public float dopplerLevel = 1f;
 		public float maxDistance = 500f;
 		public AudioRolloffMode rolloffMode;
@@ -123,8 +122,6 @@ namespace UnityEngine
 			playStart = Time.time;
 			playLength = clip == null ? 0f : clip.length;
 		}
-
-		public void Stop () { playStart = -1f; }
 
 		public bool isPlaying { get { return playStart >= 0f && (loop || Time.time < playStart + playLength); } }
 	}
@@ -276,7 +273,6 @@ namespace UnityEngine
 		public float mass = 1f;
 		public float drag;
 		public bool useGravity = true;
-		public bool isKinematic;
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
 		public RigidbodyConstraints constraints;
@@ -288,7 +284,6 @@ namespace UnityEngine
 		public void AddTorque (float x, float y, float z) { angularVelocity += new Vector3 (x, y, z) / mass; }
 		public void Sleep () { sleeping = true; }
 		public void WakeUp () { sleeping = false; }
-		public bool IsSleeping () { return sleeping; }
 	}
 
 	public class Joint : Component

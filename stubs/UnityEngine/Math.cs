@@ -47,7 +47,6 @@ namespace UnityEngine
 		public static float Dot (Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross (Vector3 a, Vector3 b) { return new Vector3 (a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 		public static Vector3 Scale (Vector3 a, Vector3 b) { return new Vector3 (a.x * b.x, a.y * b.y, a.z * b.z); }
-		public static float Distance (Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static float Angle (Vector3 from, Vector3 to)
 		{
 			float d = from.magnitude * to.magnitude;
@@ -55,7 +54,6 @@ namespace UnityEngine
 				return 0;
 			return (float)(Math.Acos (Mathf.Clamp (Dot (from, to) / d, -1, 1)) * Mathf.Rad2Deg);
 		}
-		public static Vector3 Lerp (Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01 (t); return a + (b - a) * t; }
 		public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3 (a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator - (Vector3 a, Vector3 b) { return new Vector3 (a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator - (Vector3 a) { return new Vector3 (-a.x, -a.y, -a.z); }
@@ -172,12 +170,10 @@ namespace UnityEngine
 	{
 		public float r, g, b, a;
 		public Color (float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public Color (float r, float g, float b) : this (r, g, b, 1f) { }
 		public static Color black { get { return new Color (0, 0, 0, 1); } }
 		public static Color white { get { return new Color (1, 1, 1, 1); } }
 		public static Color red { get { return new Color (1, 0, 0, 1); } }
 		public static Color gray { get { return new Color (0.5f, 0.5f, 0.5f, 1); } }
-		public static Color clear { get { return new Color (0, 0, 0, 0); } }
 		public override string ToString () { return string.Format ("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
 
@@ -197,7 +193,6 @@ namespace UnityEngine
 	{
 		public Vector3 origin, direction;
 		public Ray (Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint (float d) { return origin + direction * d; }
 	}
 
 	public static class Mathf
@@ -228,18 +223,12 @@ namespace UnityEngine
 		public static float Sign (float f) { return f >= 0f ? 1f : -1f; }
 		public static float Sqrt (float f) { return (float)Math.Sqrt (f); }
 		public static float Clamp (float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
-		public static float Clamp01 (float v) { return Clamp (v, 0f, 1f); }
-		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp01 (t); }
 	}
 
 	public static class Random
 	{
-		static System.Random rnd = new System.Random (1);
-
-		/// <summary>The player seeds the generator so that a run can be repeated.</summary>
-		public static void InitState (int seed) { rnd = new System.Random (seed); }
-
-		public static float value { get { return (float)rnd.NextDouble (); } }
+		/// <summary>A fixed seed, so that a run can be repeated.</summary>
+		static readonly System.Random rnd = new System.Random (1);
 
 		/// <summary>Both ends included, as Unity's float form.</summary>
 		public static float Range (float min, float max) { return min + (float)rnd.NextDouble () * (max - min); }

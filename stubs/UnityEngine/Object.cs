@@ -8,7 +8,6 @@ using System.Reflection;
 namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum HideFlags { None }
 
 	public class Object
 	{
@@ -195,7 +194,6 @@ namespace UnityEngine
 		public void SendMessage (string methodName) { Messages.Send (this, methodName, null, false, SendMessageOptions.RequireReceiver); }
 		public void SendMessage (string methodName, object value) { Messages.Send (this, methodName, value, true, SendMessageOptions.RequireReceiver); }
 		public void SendMessage (string methodName, object value, SendMessageOptions options) { Messages.Send (this, methodName, value, true, options); }
-		public void SendMessage (string methodName, SendMessageOptions options) { Messages.Send (this, methodName, null, false, options); }
 		public void SendMessageUpwards (string methodName, object value, SendMessageOptions options) { Messages.Upwards (this, methodName, value, true, options); }
 		public void BroadcastMessage (string methodName) { Messages.Broadcast (this, methodName, null, false, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage (string methodName, object value, SendMessageOptions options) { Messages.Broadcast (this, methodName, value, true, options); }
@@ -226,12 +224,6 @@ namespace UnityEngine
 				if (go.tag == tag && go.activeInHierarchy)
 					list.Add (go);
 			return list.ToArray ();
-		}
-
-		public static GameObject FindWithTag (string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag (tag);
-			return all.Length > 0 ? all [0] : null;
 		}
 	}
 
@@ -274,8 +266,6 @@ namespace UnityEngine
 					Host.SetEnabled (this, value);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return enabledValue && owner.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -284,7 +274,6 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine (IEnumerator routine) { return Coroutines.Start (this, routine); }
 		public void StopCoroutine (IEnumerator routine) { Coroutines.Stop (this, routine); }
-		public void StopAllCoroutines () { Coroutines.StopAll (this); }
 
 		public static void print (object message) { Debug.Log (message); }
 	}
@@ -305,7 +294,4 @@ namespace UnityEngine
 
 	[AttributeUsage (AttributeTargets.Class)]
 	public class ExecuteInEditMode : Attribute { }
-
-	[AttributeUsage (AttributeTargets.Class | AttributeTargets.Method | AttributeTargets.Field)]
-	public class HideInInspector : Attribute { }
 }

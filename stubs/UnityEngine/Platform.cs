@@ -25,13 +25,12 @@ namespace UnityEngine
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
 	}
 
-	public enum KeyCode { None, Escape, Home, P, Space, Return }
+	public enum KeyCode { None, Escape, Home, P }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public TouchPhase phase;

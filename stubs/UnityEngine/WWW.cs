@@ -6,11 +6,11 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public class WWW : IDisposable
+	public class WWW
 	{
-		public string url { get; private set; }
+		readonly string url;
+		readonly byte[] bytes;
 		public string error { get; private set; }
-		public byte[] bytes { get; private set; }
 		public bool isDone { get { return true; } }
 
 		public WWW (string url)
@@ -34,7 +34,5 @@ namespace UnityEngine
 				return t;
 			}
 		}
-
-		public void Dispose () { }
 	}
 }
