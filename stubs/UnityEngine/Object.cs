@@ -194,6 +194,7 @@ namespace UnityEngine
 		public void SendMessage (string methodName) { Messages.Send (this, methodName, null, false, SendMessageOptions.RequireReceiver); }
 		public void SendMessage (string methodName, object value) { Messages.Send (this, methodName, value, true, SendMessageOptions.RequireReceiver); }
 		public void SendMessage (string methodName, object value, SendMessageOptions options) { Messages.Send (this, methodName, value, true, options); }
+		public void SendMessage (string methodName, SendMessageOptions options) { Messages.Send (this, methodName, null, false, options); }
 		public void SendMessageUpwards (string methodName, object value, SendMessageOptions options) { Messages.Upwards (this, methodName, value, true, options); }
 		public void BroadcastMessage (string methodName) { Messages.Broadcast (this, methodName, null, false, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage (string methodName, object value, SendMessageOptions options) { Messages.Broadcast (this, methodName, value, true, options); }
