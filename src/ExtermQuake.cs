@@ -20,9 +20,9 @@ public class ExtermQuake : ObjBase{
 		bolt2 = findWithNameDeep("bolt-2");
 		bolt3 = findWithNameDeep("bolt-3");
 		
-		iTween.FadeFrom(bolt1, Hash("alpha", 0, "time", 0.2f, "easetype", "linear", "oncompletetarget", this.gameObject, "oncomplete", "onComplete1", "oncompleteparams", 1f));
-		iTween.FadeFrom(bolt2, Hash("alpha", 0, "time", 0.15f, "easetype", "linear", "oncompletetarget", this.gameObject, "oncomplete", "onComplete2", "oncompleteparams", 1f));
-		iTween.FadeFrom(bolt3, Hash("alpha", 0, "time", 0.2f, "easetype", "linear", "oncompletetarget", this.gameObject, "oncomplete", "onComplete3", "oncompleteparams", 1f));
+		iTween.FadeFrom(bolt1, Hash("alpha", 0, "time", 0.2f, "easetype", "linear", "oncompletetarget", this.gameObject, "oncomplete", "onComplete1", "oncompleteparams", 1));
+		iTween.FadeFrom(bolt2, Hash("alpha", 0, "time", 0.15f, "easetype", "linear", "oncompletetarget", this.gameObject, "oncomplete", "onComplete2", "oncompleteparams", 1));
+		iTween.FadeFrom(bolt3, Hash("alpha", 0, "time", 0.2f, "easetype", "linear", "oncompletetarget", this.gameObject, "oncomplete", "onComplete3", "oncompleteparams", 1));
 	}
 	
 	void onComplete1(float a) {

@@ -25,9 +25,7 @@ public class FONT
 
 	public enum VAlign
 	{
-		TOP,
-		CENTER,
-		BOTTOM
+		TOP
 	}
 
 	private static Color getColor(FontType type)
@@ -41,23 +39,11 @@ public class FONT
 		return Color.black;
 	}
 
-	private static TextAnchor getAnchor(Align align, VAlign valign)
+	private static TextAnchor getAnchor(Align align)
 	{
-		if (valign == VAlign.TOP)
-		{
-			if (align == Align.LEFT)  return TextAnchor.UpperLeft;
-			if (align == Align.RIGHT) return TextAnchor.UpperRight;
-			return TextAnchor.UpperCenter;
-		}
-		if (valign == VAlign.BOTTOM)
-		{
-			if (align == Align.LEFT)  return TextAnchor.LowerLeft;
-			if (align == Align.RIGHT) return TextAnchor.LowerRight;
-			return TextAnchor.LowerCenter;
-		}
-		if (align == Align.LEFT)  return TextAnchor.MiddleLeft;
-		if (align == Align.RIGHT) return TextAnchor.MiddleRight;
-		return TextAnchor.MiddleCenter;
+		if (align == Align.LEFT)  return TextAnchor.UpperLeft;
+		if (align == Align.RIGHT) return TextAnchor.UpperRight;
+		return TextAnchor.UpperCenter;
 	}
 
 	/// <summary>
@@ -72,7 +58,7 @@ public class FONT
 		textMesh.text     = text;
 		textMesh.fontSize = size;
 		textMesh.color    = getColor(type);
-		textMesh.anchor   = getAnchor(align, valign);
+		textMesh.anchor   = getAnchor(align);
 
 		string[] lines = text.Split('\n');
 		int chars = 0;
@@ -86,11 +72,7 @@ public class FONT
 		float x = -width / 2f;
 		if (align == Align.LEFT)  x = 0;
 		if (align == Align.RIGHT) x = -width;
-		float y = -height / 2f;
-		if (valign == VAlign.TOP)    y = -height;
-		if (valign == VAlign.BOTTOM) y = 0;
-
-		textSize = new Rect(x, y, width, height);
+		textSize = new Rect(x, -height, width, height);
 		return obj;
 	}
 }

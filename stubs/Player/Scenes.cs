@@ -67,7 +67,9 @@ namespace Player
 
 		/// <summary>
 		/// The map: SCENE with SceneMain and its camera, which circles the globe; one LABLE-tagged
-		/// marker per level around the globe, the scrolling intro text and the 3D text template.
+		/// marker per level on the globe, the scrolling intro text and the 3D text template. The markers
+		/// go round the globe in five rows of latitude, so that from any city the camera turns to, no
+		/// marker hides another.
 		/// </summary>
 		static void Map ()
 		{
@@ -79,7 +81,9 @@ namespace Player
 			LevelData[] levels = LEVELS.GetLevelDataSet ();
 			for (int i = 0; i < levels.Length; i++) {
 				float a = i * 2 * Mathf.PI / levels.Length;
-				GameObject lable = Make (levels [i].lable, globe, new Vector3 (10 * Mathf.Sin (a), 0, 10 * Mathf.Cos (a)), typeof(BoxCollider));
+				float y = 4 * (i % 5 - 2);
+				float r = Mathf.Sqrt (100 - y * y);
+				GameObject lable = Make (levels [i].lable, globe, new Vector3 (r * Mathf.Sin (a), y, r * Mathf.Cos (a)), typeof(BoxCollider));
 				lable.tag = "LABLE";
 				lable.GetComponent<BoxCollider> ().size = new Vector3 (2, 2, 0.5f);
 				Make ("LABLE", lable, Vector3.zero);

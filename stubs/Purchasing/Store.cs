@@ -8,10 +8,10 @@ namespace UnityEngine.Purchasing
 	public static class Store
 	{
 		/// <summary>
-		/// For tests only: while true the store takes payment. Off by default; the program never
-		/// sets it.
+		/// For tests only: while true the store takes payment. Off by default; internal, so that only
+		/// the test assembly, named as a friend in Stubs.csproj, can set it.
 		/// </summary>
-		public static bool Pays = false;
+		internal static bool Pays = false;
 
 		private static Dictionary<string, string> prices;
 

@@ -11,9 +11,7 @@ namespace UnityEngine
 	{
 		/// <summary>Seconds of game time per frame.</summary>
 		public static float FrameTime = 1f / 30f;
-		public static int FrameCount;
 		public static bool QuitRequested;
-		public static int ErrorCount;
 		/// <summary>Every line the engine prints (Debug.Log and the rest) goes here.</summary>
 		public static Action<string> Output = Console.WriteLine;
 		/// <summary>Scene builders by scene name, registered by the player.</summary>
@@ -49,9 +47,7 @@ namespace UnityEngine
 			pendingAwake = null;
 			Time.time = 0;
 			Time.deltaTime = FrameTime;
-			FrameCount = 0;
 			QuitRequested = false;
-			ErrorCount = 0;
 			Input.Clear ();
 		}
 
@@ -234,7 +230,6 @@ namespace UnityEngine
 						DestroyNow (go);
 				BuildScene (name);
 			}
-			FrameCount++;
 			Time.time += FrameTime;
 		}
 

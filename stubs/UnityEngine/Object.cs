@@ -140,9 +140,8 @@ namespace UnityEngine
 		public Component AddComponent (Type type)
 		{
 			foreach (RequireComponent req in type.GetCustomAttributes (typeof(RequireComponent), true))
-				foreach (Type t in new[] { req.m_Type0, req.m_Type1 })
-					if (t != null && GetComponent (t) == null)
-						AddComponent (t == typeof(Collider) ? typeof(BoxCollider) : t);
+				if (GetComponent (req.m_Type0) == null)
+					AddComponent (req.m_Type0);
 			Component c = (Component)Activator.CreateInstance (type, true);
 			Attach (c);
 			Host.Created (c);
@@ -282,9 +281,8 @@ namespace UnityEngine
 	[AttributeUsage (AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1;
+		public Type m_Type0;
 		public RequireComponent (Type type) { m_Type0 = type; }
-		public RequireComponent (Type type, Type type2) { m_Type0 = type; m_Type1 = type2; }
 	}
 
 	[AttributeUsage (AttributeTargets.Field)]

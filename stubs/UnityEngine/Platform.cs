@@ -36,23 +36,20 @@ namespace UnityEngine
 		public TouchPhase phase;
 	}
 
-	/// <summary>The player sets the mouse, touches and keys; a frame reads what was set before it began.</summary>
+	/// <summary>The player sets the mouse and keys; a frame reads what was set before it began. No touches come.</summary>
 	public static class Input
 	{
 		static bool mouseDown, mouseWasDown, mouseDownThisFrame;
 		static Vector3 mousePos;
 		static readonly HashSet<KeyCode> keysNext = new HashSet<KeyCode> ();
 		static HashSet<KeyCode> keysNow = new HashSet<KeyCode> ();
-		static Touch[] touchesNext = new Touch[0];
-		static Touch[] touchesNow = new Touch[0];
+		static readonly Touch[] touchesNow = new Touch[0];
 
 		public static void SetMouse (Vector3 position, bool down)
 		{
 			mousePos = position;
 			mouseDown = down;
 		}
-
-		public static void SetTouches (params Touch[] touches) { touchesNext = touches; }
 
 		public static void PressKey (KeyCode key) { keysNext.Add (key); }
 
@@ -62,7 +59,6 @@ namespace UnityEngine
 			mouseWasDown = mouseDown;
 			keysNow = new HashSet<KeyCode> (keysNext);
 			keysNext.Clear ();
-			touchesNow = touchesNext;
 		}
 
 		internal static void Clear ()
@@ -70,7 +66,6 @@ namespace UnityEngine
 			mouseDown = mouseWasDown = mouseDownThisFrame = false;
 			keysNext.Clear ();
 			keysNow.Clear ();
-			touchesNext = touchesNow = new Touch[0];
 		}
 
 		public static Vector3 mousePosition { get { return mousePos; } }
@@ -153,7 +148,6 @@ namespace UnityEngine
 		public static void LogWarning (object message) { Host.Output ("[Warning] " + message); }
 		public static void LogError (object message)
 		{
-			Host.ErrorCount++;
 			Host.Output ("[Error] " + message);
 		}
 	}

@@ -2,8 +2,9 @@
 // FadeFrom (the alpha of every renderer's material in the subtree) run over "time" after "delay", driven by
 // Update, with "easetype" (linear or easeInOutSine; any other runs linear) and "looptype" (none or loop); then
 // "oncomplete" is sent to "oncompletetarget" (default: the tweened object) with "oncompleteparams", and the
-// tween removes itself. As in iTween, whole and double numbers in the arguments become floats, and a new tween
-// of the same kind stops a running one on the same object (or drops itself when its arguments are the same).
+// tween removes itself. As in iTween, whole and double numbers in every argument, "oncompleteparams" too,
+// become floats, and a new tween of the same kind stops a running one on the same object (or drops itself
+// when its arguments are the same).
 using System;
 using System.Collections;
 using UnityEngine;
@@ -106,7 +107,7 @@ public class iTween : MonoBehaviour
 		Hashtable clean = new Hashtable (args.Count);
 		foreach (DictionaryEntry entry in args) {
 			object value = entry.Value;
-			if ((value is int || value is double) && !"oncompleteparams".Equals (entry.Key))
+			if (value is int || value is double)
 				value = Convert.ToSingle (value);
 			clean [entry.Key] = value;
 		}

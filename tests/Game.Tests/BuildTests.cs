@@ -46,9 +46,8 @@ namespace Game.Tests
 			play.Runner.Frames (3);
 
 			TextMesh intro = Play.Find ("txt-intro").GetComponentInChildren<TextMesh> ();
-			string expected = PUBLIC.formatString (RecordLocalization.getStringLoc ("txt_intro").getString (), 40);
-			Assert.Equal (expected, intro.text);
-			Assert.StartsWith ("地球母亲", intro.text);
+			// Broken into lines of 40 characters.
+			Assert.Equal ("地球母亲被一种危险的病毒感染了。所有城市的居民都把愤怒的变种人交出来了！清除星球\n上的感染！消灭受感染的城市！", intro.text);
 		}
 	}
 }

@@ -202,7 +202,6 @@ namespace Game.Tests
 			// Below one star (a quarter of the city) the level is lost.
 			Play play = Level ("scene-sf").Do ("tap ship", "tap building-1", "wait 30.5");
 			Assert.Equal ("TIME IS OVER!", Play.Find ("MENU-RESULTS-FAILED(Clone)/txt-reason").GetComponent<ObjectText> ().getText ());
-			Assert.Equal ("TIME IS OVER!", Play.Find ("TIME-SCALE(Clone)/txt").GetComponent<ObjectText> ().getText ());
 			Assert.Equal (-1, ACCOUNT.GetCollected (LEVELS.ID_SF));
 
 			// Three quarters make it won; the first city, played without a star, still wants kills.

@@ -91,10 +91,28 @@ namespace Game.Tests
 		{
 			Play play = new Play ();
 			Play.Destroyed (1);
-			play.Start ("scene").Runner.Frames (2);
-
-			Assert.Equal ("STARTLEVEL:scene-sochi", Play.Find ("BUTTON-PLAY(Clone)").GetComponent<TouchObject> ().onTapMessage);
+			play.Start ("scene").Do ("wait 1.1");
 			Assert.NotEqual ("icon-replay.png", Pic ("BUTTON-PLAY(Clone)/icon"));
+
+			play.Do ("tap BUTTON-PLAY(Clone)", "wait 2");
+			Assert.Equal ("scene-sochi", SCENE.currScene.sceneName);
+		}
+
+		[Fact]
+		public void EveryMarkerOpensItsCityWhicheverCityTheCameraFaces ()
+		{
+			foreach (LevelData facing in Levels) {
+				Play play = new Play ();
+				// Every city shown; the camera turns to the one played last.
+				Play.Destroyed (Levels.Length);
+				SCENE.currLevel = facing;
+				play.Start ("scene").Do ("wait 1.1");
+				foreach (LevelData level in Levels) {
+					play.Do ("tap " + level.lable);
+					Assert.Equal (level.cityName.getString (), Play.Find ("MENU-CITY").GetComponent<MenuCity> ().textTitle.text);
+					play.Do ("tap bg", "wait 0.5");
+				}
+			}
 		}
 
 		[Fact]

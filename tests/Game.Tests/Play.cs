@@ -27,13 +27,14 @@ namespace Game.Tests
 			ACCOUNT.Reset ();
 			TouchObject.ClearLock ();
 			UnityEngine.Purchasing.Store.Pays = false;
-			// A new session: the system language English, sounds on, the one-time award not given and
-			// no rating seen yet; the game keeps these in statics for the whole run.
+			// A new session: the system language English, sounds on, the one-time award not given, no
+			// rating seen and no level played yet; the game keeps these in statics for the whole run.
 			Environment.SetEnvironmentVariable ("LANG", "en_US.UTF-8");
 			PUBLIC.language = Language.NONSET;
 			ObjBase.mute = false;
 			SetStatic (typeof(SCENE), "award", 0);
 			SetStatic (typeof(SCENE), "ratingN", -1);
+			SCENE.currLevel = null;
 		}
 
 		public static void SetStatic (Type type, string name, object value)

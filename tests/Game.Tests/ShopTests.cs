@@ -82,7 +82,7 @@ namespace Game.Tests
 			Play play = Map (4, 0);
 			play.Do ("tap bang", "click button-buy", "wait 1");
 			Assert.Equal ("1000", Text ("MENU-IAP", "button-iap-1/text-count"));
-			Assert.EndsWith (IAP.GetProductPrice ("ru.daldaza.trasheath.3usd"), Text ("MENU-IAP", "button-iap-2/text-cost"));
+			Assert.EndsWith (" $2.99", Text ("MENU-IAP", "button-iap-2/text-cost"));
 			play.Do ("click button-iap-1", "wait 1");
 			Assert.True (Play.Find ("MENU-ALERT").activeInHierarchy);
 			Assert.Equal (0, ACCOUNT.GetMoney ().ingame);
