@@ -89,7 +89,7 @@ public class BANNER : ObjBase {
         }
 
         InitUnityAds();
-        InitMyAds();
+        if (!ACCOUNT.IsFull()) InitMyAds();
 
         if (showBannerOnStart && !ACCOUNT.IsFull()) CreateAdMob();
 

@@ -305,11 +305,8 @@ public class BannerMy : BANNER {
 
 		// adsNext is still the ad that was shown, because Prepare runs only after the state is
 		// saved.
-		var state = GetState (adsNext.ads_id);
-		if (state == null) {
-			state = new RecordAdsState ();
-			state.ads_id = adsNext.ads_id;
-		}
+		var state = new RecordAdsState ();
+		state.ads_id = adsNext.ads_id;
 		state.date = DateTime.UtcNow.ToFileTime ();
 		state.clicked = clicked;
 

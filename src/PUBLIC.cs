@@ -152,15 +152,14 @@ public static class PUBLIC
 	}
 
 	/// <summary>
-	/// Opens MENU-ALERT; a null title or text keeps the prefab's own.
+	/// Opens MENU-ALERT; a null title or text shows the failed-purchase texts, txt_error and
+	/// txt_purchase_failed.
 	/// </summary>
 	public static void menuAlert(string title, string text)
 	{
 		MenuAlert alert = Menu.OpenMenu("MENU-ALERT").GetComponent<MenuAlert>();
-		if (title != null)
-			alert.setTitle(title);
-		if (text != null)
-			alert.setText(text);
+		alert.setTitle(title ?? RecordLocalization.getStringLoc("txt_error").getString());
+		alert.setText(text ?? RecordLocalization.getStringLoc("txt_purchase_failed").getString());
 	}
 
 	/// <summary>

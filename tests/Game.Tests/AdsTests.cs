@@ -210,6 +210,45 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void FullAccountGetsNoOwnAdWhenTheAwardCloses ()
+		{
+			Play play = Fresh ();
+			ServeOwnAds (Web (), Ad ("planes", 30));
+			ACCOUNT.SetFull ();
+			Play.Destroyed (3);
+			play.Start ("scene");
+			play.Do ("wait 1", "click button-close", "wait 1");
+
+			Assert.Null (Play.Find ("MENU-AWARD-EXTERMS"));
+			Assert.DoesNotContain (play.Log, l => l.StartsWith ("[Log] PlayFullScreenMovie"));
+			Assert.Null (Play.Find ("BannerMyShow(Clone)"));
+		}
+
+		/// <summary>The award menu, closed, shows the own ad; its state was saved by an earlier show.</summary>
+		static Play ShowAgain (RecordAdsState before)
+		{
+			Play play = Fresh ();
+			ServeOwnAds (Web (), Ad (before.ads_id, 30));
+			XMLStoreClass.SaveToEncrypted (new List<RecordAdsState> { before }, "ads_states");
+			Play.Destroyed (3);
+			play.Start ("scene");
+			return play.Do ("wait 1", "click button-close");
+		}
+
+		[Fact]
+		public void OwnAdShownBeforeReportsTheFirstClickAndAClickSticks ()
+		{
+			Play play = ShowAgain (new RecordAdsState { ads_id = "boats", date = DateTime.UtcNow.AddDays (-2).ToFileTime () });
+			play.Do ("click button-goto");
+			Assert.True (Logged (play, "[Log] Flurry: event MyBanner.boats {value=FirstClick}"));
+
+			play = ShowAgain (new RecordAdsState { ads_id = "planes", clicked = true, date = DateTime.UtcNow.AddHours (-25).ToFileTime () });
+			play.Do ("click button-close");
+			Assert.True (Logged (play, "[Log] Flurry: event MyBanner.planes {value=Closed}"));
+			Assert.True (SavedStates () [0].clicked);
+		}
+
+		[Fact]
 		public void SessionAndGameEventsAreLogged ()
 		{
 			Play play = Fresh ();

@@ -99,7 +99,9 @@ namespace Game.Tests
 		{
 			Play play = Map (0, 0);
 			play.Do ("tap settings", "tap button-iap", "wait 2");
-			Assert.True (Play.Find ("MENU-ALERT").activeInHierarchy);
+			MenuAlert alert = Play.Find ("MENU-ALERT").GetComponent<MenuAlert> ();
+			Assert.Equal ("错误！", alert.textTitle.text);
+			Assert.Equal ("获取失败！", alert.textMessage.text);
 			Assert.False (ACCOUNT.IsFull ());
 
 			Store.Pays = true;
