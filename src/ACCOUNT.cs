@@ -76,9 +76,8 @@ public class ACCOUNT : XMLStoreClass {
                 list.Add(ids[i]);
             }
         }
-        // The cleaned list is only written back when it has two or more ids; with 0 or 1 the array
-        // is kept as it was, with its nulls and unknown ids.
-        if (list.Count >1)
+        // The cleaned list is written back whenever an id was dropped.
+        if (list.Count != ids.Length)
         {
             ids = new string[list.Count];
             for (int i = 0; i < list.Count; i++)

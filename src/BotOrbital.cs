@@ -35,7 +35,7 @@ public class BotOrbital : ObjBase
 		RecordOrbital r = ORBITALS.GetRecordOrbital (ACCOUNT.GetOrbitalId ());
 
 		// With no orbital on the account, the satellite removes itself.
-		if (recordOrbital == null && r == null) {
+		if (r == null) {
 			Delete();
 		}
 		else
@@ -47,6 +47,7 @@ public class BotOrbital : ObjBase
 
 			guns = findWithNameDeepSet ("gun");
 			beams = new GameObject[guns.Length];
+			shotBeamN = 0;
 
 			// One beam is created per gun, starting fully transparent.
 			for (int i = 0; i < beams.Length; i++) {
@@ -88,7 +89,7 @@ public class BotOrbital : ObjBase
 		iTween.FadeTo (beam, iTween.Hash ("alpha", 1, "easetype", "linear", "time", 0.2f, "oncompletetarget", gameObject, "oncomplete", "onShotUp", "oncompleteparams", beam));
 
 		
-		if(shotSounds!=null){
+		if(shotSounds!=null && shotSounds.Length > 0){
 			playAudio(shotSounds[UnityEngine.Random.Range(0, shotSounds.Length)]);
 		}
 	

@@ -65,9 +65,9 @@ public AudioClip startAudio;
 		float magn = (transform.position - Camera.main.transform.position).magnitude; 
 
 		if (magn < explosionRange) {
-			// Damage grows with distance inside the range. For example, 50 units away with range
-			// 100 does half damage.
-			SceneGame.AddDamage (damage * magn / explosionRange);
+			// Damage falls with distance inside the range. For example, 25 units away with range
+			// 100 does three quarters of the damage.
+			SceneGame.AddDamage (damage * (1 - magn / explosionRange));
 		}
 		Delete ();
 	}

@@ -31,7 +31,10 @@ public class CounterTimer : ObjBase
         else {
             this.fill.SetActive(false);
             findWithNameDeep("bg").SetActive(false);
-            this.txt.SetActive(true);
+            if (this.txt != null)
+            {
+                this.txt.SetActive(true);
+            }
         }
     }
 }

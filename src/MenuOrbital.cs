@@ -56,7 +56,7 @@ public class MenuOrbital : Menu
 	/// </summary>
 	void SetValues(GameObject objParent, float val1, float val2)
 	{
-		string strVal = Tools.longToString( ((long)val1) * 3600 );
+		string strVal = Tools.longToString( (long)(val1 * 3600) );
 		setText(objParent, "text-val1", strVal + " " + new StringLocalized() { en = "mutants/h."	, ru = "мутант/ч."	}.getString() );
 		setText(objParent, "text-val2", new StringLocalized() { en = "every"						, ru = "каждые"	}.getString() + " " + 
 										val2.ToString() + " " + 

@@ -626,9 +626,9 @@ public class SceneGame : SCENE
 		txtCount = null;
 		Container2D.Clear();
 		int countBanksNow = getBanksCount();
-		// Each bank destroyed is worth half the BANG weapon cost; a missing award record is
-		// created so the bonus can still be shown.
-		int bnkbonus = (countBanksStart - countBanksNow) * getBankBonus();
+		// Each bank destroyed is worth half the BANG weapon cost, paid only with a star as in
+		// saveResults; a missing award record is created so the bonus can still be shown.
+		int bnkbonus = stars > 0 ? (countBanksStart - countBanksNow) * getBankBonus() : 0;
 		if (bnkbonus > 0 && money == null)
 		{
 			money = new RecordAward();

@@ -25,7 +25,7 @@ public class ObjectBuildingLarge : ObjectBuilding {
 			for(int j=i+1;j<items.Count;j++){
 				GameObject first=(GameObject)items[i];
 				GameObject second=(GameObject)items[j];
-				min=Mathf.Min (min,first.transform.position.y);
+				min=Mathf.Min (min,Mathf.Min (first.transform.position.y,second.transform.position.y));
 				if(first.transform.position.y>second.transform.position.y){
 					items[i]=second;
 					items[j]=first;

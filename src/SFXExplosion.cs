@@ -96,11 +96,11 @@ public class SFXExplosion : TouchObject {
 
     protected override void onTapAction() {
         // Only plays the animation above 3 frames per second; below that the children are removed
-        // at once.
+        // and the explosion ends at once.
         if (1.0f/Time.deltaTime > 3.0f) {
             Explode();
         } else {
-            deleteChilds();
+            Kill();
         }
     }
 }

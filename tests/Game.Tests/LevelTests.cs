@@ -117,7 +117,12 @@ namespace Game.Tests
 			play.Runner.Frames (30);
 			Assert.Null (Play.Find ("BULLET(Clone)"));
 
-			play.Do ("tap building-1", "wait 2");
+			play.Do ("tap building-1");
+			// A bullet bursts within one frame's flight (1000 / 30) of the camera: nearly its full 100 damage.
+			for (int i = 0; i < 60 && Fill ("HEALTH-SCALE(Clone)") == 1f; i++)
+				play.Runner.Frames (1);
+			Assert.InRange (Fill ("HEALTH-SCALE(Clone)"), 0f, 0.34f);
+			play.Do ("wait 1");
 			Vector3 toCamera = Camera.main.transform.position - ship.position;
 			toCamera.y = 0;
 			Assert.True (toCamera.magnitude < 700);
