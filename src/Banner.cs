@@ -190,7 +190,7 @@ public class BANNER : ObjBase {
 	}
 
     public static void RequestRewardedVideo() {
-        Init(true);
+        Init(showBannerOnStart);
         if (providerMyAds != null) {
             providerMyAds.videoRequested = true;
             providerMyAds.requestRewardedVideo();
@@ -216,6 +216,7 @@ public class BANNER : ObjBase {
 				providerUnityAds.showRewardedVideo(onComplete);
 				lastInterstitialTime = lastVideoTime = Time.time;
 			}
+			else if (onComplete != null) onComplete(-1);
 		}
 		else if (providerInterstitial != null) {
 			providerInterstitial.showRewardedVideo(onComplete);
@@ -238,7 +239,7 @@ public class BANNER : ObjBase {
 	}
 
 	public static void RequestInterstitial() {
-        Init(true);
+        Init(showBannerOnStart);
 
         if (providerInterstitial != null) providerInterstitial.requestInterstitial(); // it is not used in MyAds
 	}
@@ -375,8 +376,8 @@ public class BANNER : ObjBase {
         yield return www;
 
         if (www.error == null && www.text != null) {
-            System.IO.File.WriteAllText(XMLStoreClass.getPath() + AdsFileName, www.text);
-            OnLoadAdsFromUrlComplete(LoadAds(AdsFileName));
+            System.IO.File.WriteAllText(XMLStoreClass.getPath() + AdsFileName + ".new", www.text);
+            OnLoadAdsFromUrlComplete(LoadAds(AdsFileName + ".new"));
         }
         else
             OnLoadAdsFromUrlComplete(null);

@@ -260,6 +260,8 @@ public class BannerMy : BANNER {
 		// This is cleared before the texture is set, so Prepare can start a new download from this
 		// point on.
 		iePrepare = null;
+		if (www.error != null)
+			yield break;
 
 		adsTexture = www.texture;
 		// The URL is stored as the texture name so Prepare can tell whether this picture is

@@ -59,7 +59,7 @@ public class BannerMyShowController : MonoBehaviour {
 		WWW www = new WWW (ads.pic_url);
 		yield return www;
 
-		adsTexture = www.texture;
+		adsTexture = www.error == null ? www.texture : null;
 		if (adsTexture != null) {
 			ShowAds (ads.video_url, adsTexture);
 		} else {

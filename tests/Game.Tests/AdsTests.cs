@@ -110,6 +110,17 @@ namespace Game.Tests
 			Assert.True (Logged (offline, "[Log] . . . . . . BANNER data load complete: FAIL"));
 			Assert.True (Logged (offline, "[Log] AdMob: banner banner-7 shown"));
 			Assert.True (BANNER.IsReady ());
+
+			// The server answers, but with no ads file: the saved one still serves, ids as at a new start.
+			Play broken = Fresh ();
+			Play.SetStatic (typeof(BANNER), "id_Android_banner", "YOUR_ADMOB_ANDROID_BANNER_ID");
+			Environment.SetEnvironmentVariable ("GAME_DATA_PATH", online.DataPath);
+			Environment.SetEnvironmentVariable ("GAME_WEB_ROOT", web);
+			Serve (web, BANNER.XmlUrl + ACCOUNT.APP_ID + ".ads", "not an ads file");
+			broken.Start ("scene");
+			broken.Do ("wait 1");
+			Assert.True (Logged (broken, "[Log] . . . . . . BANNER data load complete: FAIL"));
+			Assert.True (Logged (broken, "[Log] AdMob: banner banner-7 shown"));
 		}
 
 		[Fact]
@@ -221,6 +232,21 @@ namespace Game.Tests
 
 			Assert.Null (Play.Find ("MENU-AWARD-EXTERMS"));
 			Assert.DoesNotContain (play.Log, l => l.StartsWith ("[Log] PlayFullScreenMovie"));
+			Assert.Null (Play.Find ("BannerMyShow(Clone)"));
+		}
+
+		[Fact]
+		public void OwnAdWhosePictureFailsIsNotShown ()
+		{
+			Play play = Fresh ();
+			string web = Web ();
+			ServeOwnAds (web, Ad ("planes", 30));
+			File.Delete (Path.Combine (web, "www.ads-host.example/pics/planes.png"));
+			Play.Destroyed (3);
+			play.Start ("scene");
+			play.Do ("wait 1", "click button-close", "wait 1");
+
+			Assert.False (BANNER.HasRewardedVideo ());
 			Assert.Null (Play.Find ("BannerMyShow(Clone)"));
 		}
 
