@@ -51,9 +51,9 @@ class Camera2D : MonoBehaviour
 		float size = Mathf.Max (getTargetScreenHeight (), getTargetScreenWidth ()) / 2.0f;
 
 		if (screenRadio >= targetRadio) {
-			// For wider screens, the size is fitted to the width. For example, at 16:9 this gives
-			// 0.5*1024/1.78 ≈ 288.
-			size = 0.5f * targetWidth / screenRadio;
+			// For wider screens, the size is fitted to the height, which is 384 at 4:3, 16:9 or any
+			// wider ratio.
+			size = 0.5f * targetHeight;
 		}
 
 		return size;

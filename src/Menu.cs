@@ -219,6 +219,8 @@ public class Menu : ObjBase
 	{
 		TouchUnLock();
 		DelOpenMenu(this);
+		// A deactivation stops the hide wait, so the guard is cleared for the next Close.
+		ieClose = null;
 	}	
 
 	void OnDestroy()

@@ -52,7 +52,11 @@ public class MenuBuy : Menu
 		{  
 			if ( instance_ == null )
 			{
-				instance_ = new MenuBuy();
+				instance_ = FindObjectOfType(typeof(MenuBuy)) as MenuBuy;
+				if ( instance_ == null )
+				{
+					instance_ = new GameObject("Singleton of MenuBuy", typeof(MenuBuy)).GetComponent<MenuBuy>();
+				}
 			}
 			
 			return instance_;

@@ -21,10 +21,10 @@ public class Money {
 
 
   public bool More(Money money) {
-    // Weights are real > special > ingame. Float holds about 7 digits, so close totals at the real
-    // scale can compare as equal.
-    float v0 = real * 1e11f + special * 1e6f + ingame;
-    float v1 = money.real * 1e11f + money.special * 1e6f + money.ingame;
+    // Weights are real > special > ingame. A double holds about 15 digits, so the ingame part
+    // still counts beside the real one.
+    double v0 = real * 1e11 + special * 1e6 + ingame;
+    double v1 = money.real * 1e11 + money.special * 1e6 + money.ingame;
     if(v0 > v1) {
       return true;
     } else {
@@ -61,8 +61,9 @@ public class MoneyDisplay : MonoBehaviour {
 
   private void OnDisable() {
     if(ieCheck != null) {
-      // ieCheck stays non-null after a stop, so polling does not restart on the next enable.
+      // Cleared after the stop, so Check starts polling again on the next enable.
       StopCoroutine(ieCheck);
+      ieCheck = null;
     }
   }
 

@@ -146,10 +146,9 @@ public class ROOT : MonoBehaviour
 			}
 		}  
 
-		// A link message reaches this point only when it matched no command above. It is opened
-		// here as well as by goToURL earlier.
+		// A link message reaches this point only when it matched no command above. goToURL has
+		// opened it already; it goes no further.
 		if (message.Contains ("http://")) {
-			Application.OpenURL (message);
 			return;
 		}
 

@@ -118,8 +118,8 @@ public class RecordLocalization : XMLStoreClass
 				string w = strs [i];
 				w = w.ToLower ();
 				char c = w [0];
-				w.Remove (0);
-				w.Insert (0, c.ToString ().ToUpper ());
+				w = w.Remove (0, 1);
+				w = w.Insert (0, c.ToString ().ToUpper ());
 				sb.Append (w);
 			}
 			return sb.ToString ();
@@ -155,7 +155,7 @@ public class RecordLocalization : XMLStoreClass
 		// Reached only after both exact passes miss. Each result here is a new object that is not
 		// cached, so it is rebuilt on every call.
 		foreach (StringLocalized item in record.strs) {
-			if (item.key.ToLower () == strKey || item.en.ToLower () == strKey
+			if (item.key.ToLower () == strKey.ToLower () || item.en.ToLower () == strKey.ToLower ()
 			    || item.key.ToUpper () == strKey || item.en.ToUpper () == strKey) {
 				var en = ChangeRegister (strKey, item.en);
 				var ru = ChangeRegister (strKey, item.ru);

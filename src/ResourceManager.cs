@@ -78,13 +78,15 @@ public class ResourceManager : MonoBehaviour
 			if (parts.Length > 1) {
 				matPath = string.Empty;
 			}
-			// When Resources.Load finds nothing, this is null. The null is still added, and the
-			// loop above skips it, so each later call tries the load again.
+			// When Resources.Load finds nothing, this is null. The null is not added, so each later
+			// call tries the load again.
 			mat = Resources.Load (matPath + matName) as Material;
 			if (matList == null) {
 				matList = new ArrayList ();
 			}
-			matList.Add (mat);
+			if (mat != null) {
+				matList.Add (mat);
+			}
 		}
 		return mat;
 	}

@@ -125,6 +125,7 @@ public class SpriteNumber2D : ObjBase
       {
          if (sprs[i] != null)
             Delete(sprs[i]);
+         sprs[i] = null;
       }
    }
    

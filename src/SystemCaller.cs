@@ -15,7 +15,7 @@ public class SystemCaller : SingletonNoMono<SystemCaller>
         try
         { 
             // Each lookup can throw when not running on Android; the empty catch leaves the rest
-            // null, so later calls that don't catch will throw.
+            // null, and every later call catches what that makes it throw.
             mJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             mJavaObject = mJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
             mOrderListClass = new AndroidJavaClass("com.Unity.Purchase.OrderItemMap");
@@ -34,7 +34,13 @@ public class SystemCaller : SingletonNoMono<SystemCaller>
     }
     public void AndroidExit()
     {
-        mJavaObject.Call("QuitGame");
+        try
+        {
+            mJavaObject.Call("QuitGame");
+        }
+        catch
+        {
+        }
     }
     void OnQuitConfirm(GameObject go)
     {
@@ -58,7 +64,13 @@ public class SystemCaller : SingletonNoMono<SystemCaller>
     }
     public void QuitGame()
     {
-        mJavaObject.Call("QuitGame");
+        try
+        {
+            mJavaObject.Call("QuitGame");
+        }
+        catch
+        {
+        }
     }
     /// <summary>
     /// Failure returns 0, the same as the Java side answering 0.

@@ -12,7 +12,7 @@ public class Tools{
 		val = invertString( val );
 		
 		for(int index = 0; index < val.Length; index++){
-			if( index - Mathf.FloorToInt (index / 3) * 3 == 0){
+			if( index - Mathf.FloorToInt (index / 3) * 3 == 0 && val[index] != '-'){
 				ret += " ";
 			}
 			ret += val[index];
