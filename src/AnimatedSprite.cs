@@ -86,7 +86,13 @@ public class AnimatedSprite : TouchObject
     {
         isLoopDelay = false;
         lastCaderTime = Time.time;
-        currCader = Mathf.Min(lastCader, Mathf.Max(firstCader, currCader + dir));
+        if (currCader == lastCader && dir > 0)
+        {
+            currCader = firstCader;
+            isLoopDelay = true;
+        }
+        else
+            currCader = Mathf.Min(lastCader, Mathf.Max(firstCader, currCader + dir));
 
 
         if (currCader == lastCader)
@@ -100,11 +106,6 @@ public class AnimatedSprite : TouchObject
                 if (!loop)
                 {
                     dir = 0;
-                }
-                else
-                {
-                    currCader = firstCader;
-                    isLoopDelay = true;
                 }
             }
         }

@@ -39,7 +39,7 @@ public class AnimationCaders : MonoBehaviour {
             //расчет текущей строчки
             int currFloatInt = (int)currFloat;
 
-            int maxCadersInCow = (int)(texSize.x / spr.Size.x);
+            int maxCadersInCow = (int)((texSize.x + cadersPadding) / (spr.Size.x + cadersPadding));
             int cow = (int)Mathf.Floor(currFloatInt / maxCadersInCow);
             //смещение в строке
             int pos = currFloatInt - cow * maxCadersInCow;

@@ -18,7 +18,7 @@ public class LightBlink : ObjBase
 	void Update ()
 	{
 		// A negative startTime means idle; activate sets it to the current time to start a blink.
-		if (startTime > 0)
+		if (startTime >= 0)
 		{
 			float dt = Time.time - startTime;
 			

@@ -116,7 +116,7 @@ public class ObjectAnimator : ObjectAnimatorClass
 	
 	protected override void Update_This()
 	{
-		if (pauseTime < 0.0f && isPlaying)
+		if (pauseTime < 0.0f)
 		{
 			// dTime is capped at delayAnimation, so it counts the wait between loop passes.
 			dTime = Mathf.Min(dTime + Time.deltaTime, delayAnimation);

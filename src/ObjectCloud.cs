@@ -34,9 +34,8 @@ public class ObjectCloud : TouchObject {
 			obj.transform.localScale=Vector3.one*scale;
 			obj.transform.parent=transform;
 			obj.transform.localPosition=generatePosition();
-			// Rotate takes degrees, so these angles come out far smaller than the min and max
-			// fields.
-			obj.transform.Rotate(new Vector3(0,0,1),Random.Range(particleMinRotation*Mathf.PI/180,particleMaxRotation*Mathf.PI/180));
+			// Rotate takes degrees, as the min and max fields hold them.
+			obj.transform.Rotate(new Vector3(0,0,1),Random.Range(particleMinRotation,particleMaxRotation));
 			particles.Add(obj);
 			particlesBase.Add(obj.transform.localPosition);
 			particlesTargets.Add(generateTarget(i));

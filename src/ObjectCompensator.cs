@@ -14,8 +14,8 @@ public class ObjectCompensator : ObjBase {
 		// Each frame pulls local rotation x, y and z back by the world rotation scaled by rate and
 		// frame time.
 		Vector3 rate=rateXYZ*Time.deltaTime;
-		// The parent must exist; a root object fails here before the check.
-		if(transform.parent.gameObject!=null){
+		// A root object has no parent and is left as it is.
+		if(transform.parent!=null){
 			Quaternion rotation=transform.rotation;
 			Quaternion parentRotation=transform.localRotation;
 			transform.localRotation=new Quaternion(parentRotation.x-rotation.x*rate.x,

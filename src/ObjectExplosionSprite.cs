@@ -23,7 +23,7 @@ public class ObjectExplosionSprite : ObjectExplosion
     int num = id;
     // Out-of-range ids, including -1 from random mode, choose a random index from pieceNFrom up to
     // but not including pieceNTo.
-    if (num < 0 || num > this.pieceNTo)
+    if (num < 0 || num >= this.pieceNTo)
       num = (int) Mathf.Round((float) UnityEngine.Random.Range(this.pieceNFrom, this.pieceNTo));
     // A negative bound drops the number, so every piece uses pieceName + ".png".
     string pictureName = pieceName + (this.pieceNFrom < 0 || this.pieceNTo < 0 ? string.Empty : num.ToString()) + ".png";

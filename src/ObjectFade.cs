@@ -100,7 +100,7 @@ public class ObjectFade : TouchObject
     if (this.oneWay)
     {
       if (this.fadeUpFirst)
-        this.alpha = this.alphaMin;
+        this.setAlpha(this.alphaMin);
       else
         this.alpha = this.alphaMax;
     }

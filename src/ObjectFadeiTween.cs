@@ -27,7 +27,8 @@ public class ObjectFadeiTween : TouchObject
 
   private void onComplete()
   {
-    // Sent on every completion, even when onFinishMessage is unset.
-    this.SendMessage(this.onFinishMessage);
+    // Sent on every completion when onFinishMessage is set.
+    if (this.onFinishMessage != null && this.onFinishMessage.Length > 0)
+      this.SendMessage(this.onFinishMessage);
   }
 }

@@ -74,7 +74,7 @@ public class ObjectHorovod : TouchObject {
     		float ttt = Mathf.Sqrt (Mathf.Pow(pos.x-x0, 2) + Mathf.Pow(pos.y-y0, 2));
     		
    			// Per-child factor, so a child that starts off the ellipse keeps its own orbit.
-   			rate[i] = Mathf.Sqrt(ttt/rr);
+   			rate[i] = ttt/rr;
     	}
     }//init
     //----------------------------------------------------    

@@ -17,7 +17,7 @@ public class ObjectImpulse : TouchObject {
 	override protected void Update_This () {
 		// A startTime below zero means idle. It is reset to -1 after expiry so the ending runs
 		// only once.
-		if (startTime>0) {
+		if (startTime>=0) {
 			float dtime = Time.time-startTime;
 			if (dtime>=lifeTime) {
 				// If an ObjectExplosion3D is on the same object, it handles the ending instead of

@@ -29,12 +29,12 @@ public class ObjectMoveRing3D : ObjBase {
 		if (startTime<0) {
 			startTime = Time.time;
 			
-			// The radius is the distance to viewPoint. The start angle is taken about the world
-			// origin.
-			radius = (viewPoint-transform.position).magnitude;
+			// The radius is the distance to viewPoint in the XZ plane, and the start angle is taken
+			// about viewPoint.
+			radius = new Vector2(viewPoint.x-transform.position.x, viewPoint.z-transform.position.z).magnitude;
     	
-	    	float z = transform.position.z;
-	    	float x = transform.position.x;
+	    	float z = transform.position.z-viewPoint.z;
+	    	float x = transform.position.x-viewPoint.x;
     	
     		a0 = Mathf.Atan2(z, x);
     		
@@ -48,8 +48,8 @@ public class ObjectMoveRing3D : ObjBase {
 	    	}
 	    	
 	    	float a = 2*Mathf.PI*dt/moveTime;
-		    float xx = radius*Mathf.Cos(a0+a);
-		    float zz = radius*Mathf.Sin(a0+a);
+		    float xx = viewPoint.x+radius*Mathf.Cos(a0+a);
+		    float zz = viewPoint.z+radius*Mathf.Sin(a0+a);
 		    
 		    float yy = transform.position.y;
 			

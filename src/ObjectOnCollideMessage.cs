@@ -5,9 +5,8 @@ public class ObjectOnCollideMessage : ObjBase {
 	public string[] ignoredNames;
 	
 	void OnCollisionEnter(Collision collision) {
-		// Sends nothing unless ignoredNames has at least one entry. A collider whose name matches
-		// any entry is skipped.
-		if (onCollisionMessage!=null && ignoredNames!=null && ignoredNames.Length>0) {
+		// A collider whose name matches any entry of ignoredNames is skipped.
+		if (onCollisionMessage!=null && ignoredNames!=null) {
 			bool ok = true;
 			for (int i=0; i<ignoredNames.Length; ++i) {
 				if (ignoredNames[i]==collision.collider.name) {

@@ -73,12 +73,12 @@ public class ObjectRain : TouchObject {
 		// A startTime of -1 means idle, and dtime is not used then.
 		float dtime = Time.time - startTime;
 		
-		if (startTime>0) {
+		if (startTime>=0) {
 			if (dtime<=rainTime) {
 				
-				// 2*sin clamped at 1 rises from 0, reaches 1 at rainTime/12, holds until
-				// 5*rainTime/12, then falls to 0 at rainTime/2.
-				float alpha = Mathf.Min(1, 2*Mathf.Sin(2*Mathf.PI*dtime/rainTime));
+				// 2*sin clamped at 1 rises from 0, reaches 1 at rainTime/6, holds until
+				// 5*rainTime/6, then falls to 0 at rainTime.
+				float alpha = Mathf.Min(1, 2*Mathf.Sin(Mathf.PI*dtime/rainTime));
 				setAllAlpha(alpha);
 			} else {
 				// Runs once, because startTime is reset right after.

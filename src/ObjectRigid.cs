@@ -14,7 +14,7 @@ public class ObjectRigid : TouchObject {
 		// dTime is capped at delayAnimation, so torque is applied only once the delay has fully
 		// passed since the last push.
 		if (dTime>=delayAnimation) {
-	    	GetComponent<Rigidbody>().AddTorque (0,0,100);
+	    	GetComponent<Rigidbody>().AddTorque (0,0,torqueForce);
 			dTime = 0;
 			print("rigid torqued");
 		}

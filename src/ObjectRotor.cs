@@ -96,6 +96,14 @@ public class ObjectRotor : TouchObject { // вращает колесо с пр�
 		// difference is this frame's turn.
 		float a1 = Mathf.Atan2(b.y,b.x)*180/Mathf.PI;
 		float a2 = Mathf.Atan2(a.y,a.x)*180/Mathf.PI;
+		// Across the line left of the centre the angles wrap from 180 to -180; the turn stays
+		// within half a circle.
+		if(a2-a1>180) {
+			a2-=360;
+		}
+		if(a2-a1<-180) {
+			a2+=360;
+		}
 
 		// определим знак первого поворота
 		float curRotation=transform.rotation.eulerAngles.z;
@@ -135,6 +143,11 @@ public class ObjectRotor : TouchObject { // вращает колесо с пр�
 				}
 			}
 		}
+	}
+
+	protected override void onTapAction() {
+		// A drag begins with a tap, which records its start point, as a tap on a child does.
+		setLastTouch(getTouchPoint());
 	}
 
 	protected override void onSlideAction(Vector2 delta) {

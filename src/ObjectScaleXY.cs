@@ -31,8 +31,8 @@ public class ObjectScaleXY : TouchObject {
 					k=1;
 				}
 				float ca=Mathf.Cos(k*Mathf.PI*dTime*number/scaleTime);
-				Vector3 nextScale=Vector3.zero;
-				// Z stays at zero because nextScale starts from Vector3.zero.
+				Vector3 nextScale=startScale;
+				// Z keeps its start value because nextScale starts from startScale.
 				nextScale.x=startScale.x*(1.0f+0.5f*(1.0f-ca)*(scaleX-1));
 				nextScale.y=startScale.y*(1.0f+0.5f*(1.0f-ca)*(scaleY-1));
 				transform.localScale=nextScale;

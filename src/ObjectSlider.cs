@@ -117,6 +117,9 @@ public class ObjectSlider : TouchObject {
 		if(slideNum>=slideCount && dir>0) {
 			dir=-1;
 		}
+		if(slideNum<=1 && dir<0) {
+			dir=1;
+		}
 		// Without loop play stops when it is back at the first slide.
 		if(slideNum<=1 && !loop) {
 			isPlay=false;

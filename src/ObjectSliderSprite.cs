@@ -121,6 +121,9 @@ public class ObjectSliderSprite : TouchObject {
 		if(slideNum>=slideCount && dir>0) {
 			dir=-1;
 		}
+		if(slideNum<=1 && dir<0) {
+			dir=1;
+		}
 		if(slideNum<=1 && !loop) {
 			isPlay=false;
 		}
@@ -138,13 +141,14 @@ public class ObjectSliderSprite : TouchObject {
 		// Sprite slides are picked by picture name slideName plus the number, from 1.
 		string gmName=slideName+n.ToString();
 		GameObject obj=new GameObject();
-		obj.GetComponent<Renderer>().sharedMaterial=mat;
+		obj.AddComponent<MeshRenderer>().sharedMaterial=mat;
 		obj.AddComponent<SpriteTextureMap2D>();
 		obj.GetComponent<SpriteTextureMap2D>().setPictureName(gmName);
 		if(obj.GetComponent<MeshFilter>().mesh!=null) {
 			gm=(GameObject)Instantiate(obj,transform.position,transform.rotation);
 			gm.transform.parent=transform;
 		}
+		DestroyImmediate(obj);
 		return gm;
 	}
 

@@ -215,10 +215,9 @@ public class ObjectText : ObjBase
         if (PUBLIC.language == Language.Russian)
             txt = textRus;
 
-        // Only the FONT-built object is tracked. 3D text children from earlier redraws are not
-        // removed here.
-        if (textObject != null)
-            Delete(textObject);
+        // Every child is the text of an earlier redraw, the FONT-built object or a 3D text label,
+        // so all of them go, as on Awake.
+        deleteChilds(this.gameObject);
 
 
 
@@ -367,8 +366,8 @@ public class ObjectText : ObjBase
         gameobj.transform.localPosition = Vector3.zero;
 
         // Copies a template object named "AllText3D" that must exist in the scene and have a
-        // TextMesh. The empty "3dTExt" object created above is left as an extra child on every
-        // call.
+        // TextMesh. The empty "3dTExt" object created above is left as an extra child until the
+        // next redraw.
         GameObject obj = Instantiate(GameObject.Find("AllText3D")) as GameObject;
         obj.transform.SetParent(transform);
         obj.transform.localPosition = pos;
