@@ -17,7 +17,7 @@ public class SCENE : ObjBase
 
 	protected StringLocalized TXT_FINISH = new StringLocalized { en = "INFECTION IS TEMPORARY SUSPENDED. Waiting for instructions!",
 														   ru = "ИНФЕКЦИЯ ОСТАНОВЛЕНА. Ждите новых указаний!" };
-	protected StringLocalized TXT_BILLION = new StringLocalized { en = "billion", ru = "млн." };
+	protected StringLocalized TXT_BILLION = new StringLocalized { en = "million", ru = "млн." };
 	public static StringLocalized strCoins = new StringLocalized { en = "coins", ru = "монет" };
 
 	protected StringLocalized strNextNo = new StringLocalized { en = "all cities destroyed", ru = "все города разрушены" };
@@ -218,7 +218,7 @@ public class SCENE : ObjBase
 
 		string str=strNextNo.getString();
 		// Remaining needed equals the next level's minSinners minus total collected, shown in
-		// billions.
+		// millions (PUBLIC.longToBillion divides by a million), as both labels say.
 		if(nextLevel!=null) str=PUBLIC.insertString(strNext.getString(), '%', PUBLIC.longToBillion(nextLevel.minSinners-config)+" "+TXT_BILLION.getString());
 
 		// Title
