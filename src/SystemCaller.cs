@@ -52,15 +52,15 @@ public class SystemCaller : SingletonNoMono<SystemCaller>
     /// </summary>
     public int QuitGameCtr()
     {
-        int reault = 1;
+        int result = 1;
         try
         {
-            reault = mJavaObject.Call<int>("QuitGameCtr");
+            result = mJavaObject.Call<int>("QuitGameCtr");
         }
         catch
         {
         }
-        return reault;
+        return result;
     }
     public void QuitGame()
     {
@@ -77,15 +77,15 @@ public class SystemCaller : SingletonNoMono<SystemCaller>
     /// </summary>
     public int IsAdvCallBack()
     {
-        int reault = 0;
+        int result = 0;
         try
         {
-            reault = mJavaObject.Call<int>("IsAdvCallBack");
+            result = mJavaObject.Call<int>("IsAdvCallBack");
         }
         catch
         {
         }
-        return reault;
+        return result;
     }
     public void ShowADPanel(string str)
     {
@@ -103,27 +103,27 @@ public class SystemCaller : SingletonNoMono<SystemCaller>
     /// </summary>
     public int ShowKFBtn()
     {
-        int reault = 0;
+        int result = 0;
         try
         {
-            reault = mJavaObject.Call<int>("ShowKFBtn");
+            result = mJavaObject.Call<int>("ShowKFBtn");
         }
         catch
         {
         }
-        return reault;
+        return result;
     }
     public int IsAdvTableScreen()
     {
-        int reault = 0;
+        int result = 0;
         try
         {
-            reault = mJavaObject.Call<int>("IsAdvTableScreen");
+            result = mJavaObject.Call<int>("IsAdvTableScreen");
         }
         catch
         {
         }
-        return reault;
+        return result;
     }
     public void ShowADTableScreen(string str)
     {
