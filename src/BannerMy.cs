@@ -289,11 +289,11 @@ public class BannerMy : BANNER {
 
 	void FlurryReport(RecordAdsState state, bool clicked)
 	{
-		var state2 = GetState (state.ads_id);
+		var storedState = GetState (state.ads_id);
 
 		// This reads the state stored before AddState runs. So the first click on an ad reports
 		// "FirstClick" and any later click reports "Click".
-		string msg = clicked ? (state2 != null && state2.clicked ? "Click" : "FirstClick") : "Closed";
+		string msg = clicked ? (storedState != null && storedState.clicked ? "Click" : "FirstClick") : "Closed";
 
 		FLURRY.sendEvent ("MyBanner." + state.ads_id, msg);
 	}
