@@ -265,7 +265,7 @@ public class BANNER : ObjBase {
 	}
 
 	protected void ResetRefreshTime() {
-		refreshTime = 7.0f;
+		refreshTime = minRefreshTime;
 	}
 
 	private void UpdateRefreshTime() {
@@ -276,7 +276,7 @@ public class BANNER : ObjBase {
 	}
 
 	protected float lastRequestTime = -1.0f;
-	private float refreshTime = 7.0f;
+	private float refreshTime = minRefreshTime;
 	private const float minRefreshTime = 7.0f;
 	private const float maxRefreshTime = 45.0f;
 	public const string MESSAGE_INTERSTITIAL_FINISHED = "MESSAGE_INTERSTITIAL_FINISHED";
