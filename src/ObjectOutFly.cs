@@ -24,9 +24,9 @@ public class ObjectOutFly : ObjBase {
     
     void Update () {
     	if (faceToScreen && Camera.main!=null) { 
-    		Vector3 ww = Camera.main.transform.position-transform.position;
+    		Vector3 toCamera = Camera.main.transform.position-transform.position;
     		// Pointing forward away from the camera keeps the sprite facing it.
-    		transform.rotation = Quaternion.LookRotation(-ww);
+    		transform.rotation = Quaternion.LookRotation(-toCamera);
     	}
     }//Update
 

@@ -22,9 +22,9 @@ public class ObjectPart : ObjBase {
 		if (okMessage==null || okMessage.Length<=0) return;
 		
 		// Peers are gathered once at Start, so parts created later are not tracked.
-		ObjectPart[] parts_ = UnityEngine.Object.FindObjectsOfType(typeof(ObjectPart)) as ObjectPart[];
-		if (parts_==null) return;
-		foreach (ObjectPart p in parts_) {
+		ObjectPart[] allParts = UnityEngine.Object.FindObjectsOfType(typeof(ObjectPart)) as ObjectPart[];
+		if (allParts==null) return;
+		foreach (ObjectPart p in allParts) {
 			if (p!=null && p.partKey==partKey && p.gameObject.GetInstanceID()!=gameObject.GetInstanceID()) {
 				if (parts==null) parts = new System.Collections.ArrayList();
 				parts.Add(p.transform);

@@ -17,7 +17,7 @@ public class ObjectRotation3D : ObjBase {
     
     void Update () {
     	// Degrees per frame. A rotationTime of 30 gives 12 degrees per second.
-    	float scl =  Time.deltaTime*360 / rotationTime;
-    	transform.Rotate(rotationAxis, scl, Space.Self);
+    	float angle =  Time.deltaTime*360 / rotationTime;
+    	transform.Rotate(rotationAxis, angle, Space.Self);
     }//Update
 }

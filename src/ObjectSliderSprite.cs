@@ -139,11 +139,11 @@ public class ObjectSliderSprite : TouchObject {
 	private GameObject getSlide(int n) {
 		GameObject gm=null;
 		// Sprite slides are picked by picture name slideName plus the number, from 1.
-		string gmName=slideName+n.ToString();
+		string pictureName=slideName+n.ToString();
 		GameObject obj=new GameObject();
 		obj.AddComponent<MeshRenderer>().sharedMaterial=mat;
 		obj.AddComponent<SpriteTextureMap2D>();
-		obj.GetComponent<SpriteTextureMap2D>().setPictureName(gmName);
+		obj.GetComponent<SpriteTextureMap2D>().setPictureName(pictureName);
 		if(obj.GetComponent<MeshFilter>().mesh!=null) {
 			gm=(GameObject)Instantiate(obj,transform.position,transform.rotation);
 			gm.transform.parent=transform;

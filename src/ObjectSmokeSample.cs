@@ -66,7 +66,7 @@ public class ObjectSmokeSample : ObjBase
         // With lifeTime 10 and fadeRate 0.3, fading starts at 7 s and alpha drops by 1/3 per
         // second, so a fully opaque puff reaches 0 by the end of its life.
         float fadeDuration = lifeTime*fadeRate;
-        float f2 = 2 * lifeTime * fadeRate;
+        float fadeInDuration = 2 * lifeTime * fadeRate;
         if (realTime > lifeTime - fadeDuration)
         {
             Color color = this.GetComponent<Renderer>().material.color;
@@ -75,9 +75,9 @@ public class ObjectSmokeSample : ObjBase
         // A puff born translucent ramps up to full alpha over twice the fade span (6 s for
         // lifeTime 10); this runs after the fade-out check, so for short lifetimes the two ranges
         // can overlap.
-        if (sampleAlfaFrom < 1.0f && realTime < f2)
+        if (sampleAlfaFrom < 1.0f && realTime < fadeInDuration)
         {
-            setAlfa(sampleAlfaFrom + (1 - sampleAlfaFrom) * realTime / f2);
+            setAlfa(sampleAlfaFrom + (1 - sampleAlfaFrom) * realTime / fadeInDuration);
          }
     }
 

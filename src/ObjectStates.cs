@@ -98,11 +98,11 @@ public class ObjectStates : ObjBase
     GameObject getState(string stateName)
     {
         GameObject state = null;
-        var stateV = Resources.Load(stateName) as GameObject;
+        var prefab = Resources.Load(stateName) as GameObject;
 
-        if (stateV != null)
+        if (prefab != null)
         {
-            state = Instantiate(stateV, this.transform.position, this.transform.rotation) as GameObject;
+            state = Instantiate(prefab, this.transform.position, this.transform.rotation) as GameObject;
             state.transform.parent = this.gameObject.transform;
         }
         return state;
