@@ -22,7 +22,7 @@ public class ObjectFall : TouchObject
   private void Start()
   {
     this.startTime = Time.time;
-    this.tapLast = (Vector2) this.gameObject.transform.position;
+    this.tapLast = this.gameObject.transform.position;
     if (this.sleepOnStart)
       this.sleep = true;
     // Only Z rotation and XY motion are allowed, so the body stays in the screen plane.
@@ -36,25 +36,24 @@ public class ObjectFall : TouchObject
   {
     if (this.frozen)
       return;
-    int num1 = 40;
-    Vector2 vector2 = TouchObject.getTouchPoint();
-    Vector2 vector1 = vector2 - this.tapLast;
-    Vector3 vector3 = Vector3.zero;
+    Vector2 touchPoint = TouchObject.getTouchPoint();
+    Vector2 touchMove = touchPoint - this.tapLast;
+    Vector3 force = Vector3.zero;
     if (this.isDrag)
     {
-      vector3 = this.getDragForce();
+      force = this.getDragForce();
       // A jump of over 40 pixels between frames ends the drag.
-      if ((double) vector1.magnitude > (double) num1)
+      if (touchMove.magnitude > 40)
         this.isDrag = false;
     }
     else
-      vector3 = this.getFallForce();
-    this.tapLast = vector2;
-    if ((double) this.accelerationRate > 0.0 && !this.sleep)
+      force = this.getFallForce();
+    this.tapLast = touchPoint;
+    if (this.accelerationRate > 0f && !this.sleep)
     {
-      if ((double) vector3.magnitude > 0.0)
+      if (force.magnitude > 0f)
       {
-        this.GetComponent<Rigidbody>().AddForce(vector3);
+        this.GetComponent<Rigidbody>().AddForce(force);
         // Gravity is off while a force is applied and on only when the force is zero.
         GetComponent<Rigidbody>().useGravity = false;
       }
@@ -75,48 +74,44 @@ public class ObjectFall : TouchObject
 
   private Vector3 getDragForce()
   {
-    Vector2 a = (Vector2) this.gameObject.transform.position;
-    Vector2 vector2;
+    Vector2 position = this.gameObject.transform.position;
+    Vector2 touch;
     // Mouse drag is eight times weaker than touch drag.
-    float num1 = this.dragRate / 8f;
+    float rate = this.dragRate / 8f;
     int touchCount = Input.touchCount;
     if (touchCount > 0)
     {
-      num1 = this.dragRate;
-      vector2 = Input.GetTouch(touchCount - 1).position;
+      rate = this.dragRate;
+      touch = Input.GetTouch(touchCount - 1).position;
     }
     else
-      vector2 = (Vector2) Input.mousePosition;
+      touch = Input.mousePosition;
     // Touch is converted to screen-centred coordinates before subtracting the position, so the
     // object is expected to sit in that space.
-    Vector2 vector1 = new Vector2(vector2.x - (float) (Screen.width / 2), vector2.y - (float) (Screen.height / 2)) - a;
-    float num2 = vector1.x * num1;
-    float num3 = vector1.y * num1;
-    Vector3 localPosition = this.transform.localPosition;
-    double num4 = (double) localPosition.z;
-    return new Vector3(num2, num3, (float) num4);
+    Vector2 offset = new Vector2(touch.x - Screen.width / 2, touch.y - Screen.height / 2) - position;
+    return new Vector3(offset.x * rate, offset.y * rate, this.transform.localPosition.z);
   }
 
   private Vector3 getFallForce()
   {
-    Vector3 zero = Vector3.zero;
-    Vector2 vector2 = (Vector2) Input.acceleration;
-    if (this.useAccelerometer && (double) vector2.magnitude > 0.0)
+    Vector3 force = Vector3.zero;
+    Vector2 tilt = Input.acceleration;
+    if (this.useAccelerometer && tilt.magnitude > 0f)
     {
-      zero = (Vector3) (vector2.normalized * this.accelerationRate);
-      zero.z = this.transform.localPosition.z;
+      force = tilt.normalized * this.accelerationRate;
+      force.z = this.transform.localPosition.z;
       if (Input.deviceOrientation == DeviceOrientation.LandscapeLeft)
       {
-        Vector2 vector1 = (Vector2) zero;
+        Vector2 planar = force;
         // In landscape-left the tilt is rotated 90 degrees so down on the device stays down on
         // screen.
-        zero.x = -vector1.y;
-        zero.y = vector1.x;
+        force.x = -planar.y;
+        force.y = planar.x;
       }
     }
     else
-      zero = new Vector3(0.0f, -1f, 0.0f) * this.accelerationRate;
-    return zero;
+      force = new Vector3(0.0f, -1f, 0.0f) * this.accelerationRate;
+    return force;
   }
 
   private void checkOutside()
@@ -125,18 +120,18 @@ public class ObjectFall : TouchObject
       return;
     Vector3 position = this.transform.position;
     // Anything more than 100 units past the half-screen bounds is deleted.
-    float x = (float) (Screen.width / 2 + 100);
-    float y = (float) (Screen.height / 2 + 100);
-    if ((double) position.x > (double) x || (double) position.x < -(double) x)
+    float maxX = Screen.width / 2 + 100;
+    float maxY = Screen.height / 2 + 100;
+    if (position.x > maxX || position.x < -maxX)
       this.delete();
-    if ((double) position.y > (double) y || (double) position.y < -(double) y)
+    if (position.y > maxY || position.y < -maxY)
       this.delete();
   }
 
   private void checkLifeTime()
   {
     // A lifetime of zero or less means never expire.
-    if ((double) Time.time - (double) this.startTime > (double) this.lifeTime && (double) this.lifeTime > 0.0)
+    if ((double) Time.time - this.startTime > this.lifeTime && this.lifeTime > 0f)
       this.delete();
   }
 }

@@ -29,7 +29,7 @@ public class ObjectFallSimple : TouchObject
   private void Start()
   {
     this.startTime = Time.time;
-    this.tapLast = (Vector2) this.gameObject.transform.position;
+    this.tapLast = this.gameObject.transform.position;
     if (!this.sleepOnStart)
       return;
     this.sleep = true;
@@ -39,14 +39,13 @@ public class ObjectFallSimple : TouchObject
   {
     if (this.frozen)
       return;
-    int num1 = 40;
-    Vector2 vector2 = this.getTouchPointThis();
-    Vector2 vector1 = vector2 - this.tapLast;
-    if (this.isDrag && (double) vector1.magnitude > (double) num1)
+    Vector2 touchPoint = this.getTouchPointThis();
+    Vector2 touchMove = touchPoint - this.tapLast;
+    if (this.isDrag && touchMove.magnitude > 40)
       this.isDrag = false;
     if (!this.sleep)
       this.dragThis();
-    this.tapLast = vector2;
+    this.tapLast = touchPoint;
     this.move();
     this.checkOutside();
     this.checkLifeTime();
@@ -56,26 +55,25 @@ public class ObjectFallSimple : TouchObject
   {
     Vector3 position = this.transform.position;
     // Downward speed grows by 300 units per second of age, e.g. 600 after two seconds.
-    float num1 = (Time.time - this.startTime) * 300f;
-    this.transform.position = new Vector3(position.x + (this.thisForce.x + this.thisSpeed.x) * Time.deltaTime, position.y + (this.thisForce.y + this.thisSpeed.y - num1) * Time.deltaTime, position.z);
+    float fallSpeed = (Time.time - this.startTime) * 300f;
+    this.transform.position = new Vector3(position.x + (this.thisForce.x + this.thisSpeed.x) * Time.deltaTime, position.y + (this.thisForce.y + this.thisSpeed.y - fallSpeed) * Time.deltaTime, position.z);
     if (this.spin == ObjectExplosion.SpinType.ROTATE)
       this.transform.Rotate(new Vector3(0.0f, 0.0f, 1f), this.thisSpin * Time.deltaTime);
     if (this.spin != ObjectExplosion.SpinType.FOLLOW)
       return;
-    Vector3 vector3_1 = this.transform.position;
+    Vector3 newPosition = this.transform.position;
     // FOLLOW turns the piece to face its movement since the last frame.
-    float f = Mathf.Atan2(vector3_1.y - position.y, vector3_1.x - position.x);
-    this.transform.localRotation = Quaternion.AngleAxis(f * 180f / 3.141593f, new Vector3(0.0f, 0.0f, 1f));
+    float heading = Mathf.Atan2(newPosition.y - position.y, newPosition.x - position.x);
+    this.transform.localRotation = Quaternion.AngleAxis(heading * 180f / 3.141593f, new Vector3(0.0f, 0.0f, 1f));
   }
 
   protected void dragThis()
   {
-    Vector3 vector = Vector3.zero;
     // A non-zero force replaces the last one; a zero force leaves the previous force in place.
-    vector = !this.isDrag ? this.getFallForce() : this.getDragForce();
-    if ((double) this.accelerationRate <= 0.0 || (double) vector.magnitude <= 0.0)
+    Vector3 force = !this.isDrag ? this.getFallForce() : this.getDragForce();
+    if (this.accelerationRate <= 0f || force.magnitude <= 0f)
       return;
-    this.addForce(this.correctForce(vector));
+    this.addForce(this.correctForce(force));
   }
 
   protected override void onTouchAction()
@@ -86,45 +84,41 @@ public class ObjectFallSimple : TouchObject
 
   private Vector2 getTouchPointThis()
   {
-    Vector2 zero = Vector2.zero;
+    Vector2 point = Vector2.zero;
     if (Input.touchCount > 0)
     {
-      zero = Input.GetTouch(0).position;
+      point = Input.GetTouch(0).position;
     }
     else
     {
       // Without touch or a pressed mouse button the point is the centre-relative origin.
       if (!Input.GetMouseButton(0))
-        return new Vector2(zero.x - (float) (Screen.width / 2), zero.y - (float) (Screen.height / 2));
-      zero = (Vector2) Input.mousePosition;
+        return new Vector2(point.x - Screen.width / 2, point.y - Screen.height / 2);
+      point = Input.mousePosition;
     }
-    return new Vector2(zero.x - (float) (Screen.width / 2), zero.y - (float) (Screen.height / 2));
+    return new Vector2(point.x - Screen.width / 2, point.y - Screen.height / 2);
   }
 
   private Vector3 getDragForce()
   {
-    Vector2 a = (Vector2) this.gameObject.transform.position;
-    Vector2 vector2;
-    float num1 = this.dragRate / 8f;
+    Vector2 position = this.gameObject.transform.position;
+    Vector2 touch;
+    float rate = this.dragRate / 8f;
     int touchCount = Input.touchCount;
     if (touchCount > 0)
     {
-      num1 = this.dragRate;
-      vector2 = Input.GetTouch(touchCount - 1).position;
+      rate = this.dragRate;
+      touch = Input.GetTouch(touchCount - 1).position;
     }
     else
-      vector2 = (Vector2) Input.mousePosition;
-    Vector2 vector1 = new Vector2(vector2.x - (float) (Screen.width / 2), vector2.y - (float) (Screen.height / 2)) - a;
-    float num2 = vector1.x * num1;
-    float num3 = vector1.y * num1;
-    Vector3 localPosition = this.transform.localPosition;
-    double num4 = (double) localPosition.z;
-    return new Vector3(num2, num3, (float) num4);
+      touch = Input.mousePosition;
+    Vector2 offset = new Vector2(touch.x - Screen.width / 2, touch.y - Screen.height / 2) - position;
+    return new Vector3(offset.x * rate, offset.y * rate, this.transform.localPosition.z);
   }
 
   private Vector3 correctForce(Vector3 force)
   {
-    if ((double) force.magnitude > (double) this.forceLimit)
+    if (force.magnitude > this.forceLimit)
     {
       force.Normalize();
       force *= this.forceLimit;
@@ -134,22 +128,22 @@ public class ObjectFallSimple : TouchObject
 
   private Vector3 getFallForce()
   {
-    Vector3 zero = Vector3.zero;
-    Vector2 vector2 = (Vector2) Input.acceleration;
-    if ((double) vector2.magnitude > 0.0)
+    Vector3 force = Vector3.zero;
+    Vector2 tilt = Input.acceleration;
+    if (tilt.magnitude > 0f)
     {
-      zero = (Vector3) (vector2.normalized * this.accelerationRate);
-      zero.z = this.transform.localPosition.z;
+      force = tilt.normalized * this.accelerationRate;
+      force.z = this.transform.localPosition.z;
       if (Input.deviceOrientation == DeviceOrientation.LandscapeLeft)
       {
-        Vector2 vector1 = (Vector2) zero;
-        zero.x = -vector1.y;
-        zero.y = vector1.x;
+        Vector2 planar = force;
+        force.x = -planar.y;
+        force.y = planar.x;
       }
     }
     else
-      zero = new Vector3(0.0f, -1f, 0.0f) * this.accelerationRate;
-    return zero;
+      force = new Vector3(0.0f, -1f, 0.0f) * this.accelerationRate;
+    return force;
   }
 
   private void checkOutside()
@@ -157,17 +151,17 @@ public class ObjectFallSimple : TouchObject
     if (!this.killOutside)
       return;
     Vector3 position = this.transform.position;
-    float x = (float) (Screen.width / 2 + 100);
-    float y = (float) (Screen.height / 2 + 100);
-    if ((double) position.x > (double) x || (double) position.x < -(double) x)
+    float maxX = Screen.width / 2 + 100;
+    float maxY = Screen.height / 2 + 100;
+    if (position.x > maxX || position.x < -maxX)
       this.delete();
-    if ((double) position.y > (double) y || (double) position.y < -(double) y)
+    if (position.y > maxY || position.y < -maxY)
       this.delete();
   }
 
   private void checkLifeTime()
   {
-    if ((double) Time.time - (double) this.startTime > (double) this.lifeTime && (double) this.lifeTime > 0.0)
+    if ((double) Time.time - this.startTime > this.lifeTime && this.lifeTime > 0f)
       this.delete();
   }
 
