@@ -38,7 +38,7 @@ public class ObjectRotor : TouchObject { // вращает колесо с пр�
 		}
 
 		if(randomOnStart) {
-			lastA=(float)UnityEngine.Random.Range(0,360);
+			lastA=UnityEngine.Random.Range(0,360);
 		}
 		// Runs even without randomOnStart, with lastA at zero, so linked wheels always start in
 		// step with this one.

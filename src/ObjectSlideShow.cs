@@ -155,7 +155,7 @@ public class ObjectSlideShow : TouchObject {
 		// Slides are loaded by name from Resources, indexed from 0.
 		GameObject obj=Resources.Load(slideNames[n]) as GameObject;
 		if(obj!=null) {
-			gm=(GameObject)Instantiate(obj,transform.position,transform.rotation);
+			gm=Instantiate(obj,transform.position,transform.rotation);
 			gm.transform.parent=transform;
 		}
 		return gm;

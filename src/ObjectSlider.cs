@@ -29,7 +29,7 @@ public class ObjectSlider : TouchObject {
 		}
 		if(randomStartSlide) {
 			// Int Range excludes the upper bound, so 1..slideCount; Min is a guard on the result.
-			slideNum=Mathf.Min(slideCount,(int)Mathf.Round((float)UnityEngine.Random.Range(1,(slideCount+1))));
+			slideNum=Mathf.Min(slideCount,(int)Mathf.Round(UnityEngine.Random.Range(1,(slideCount+1))));
 		}
 		slide=getSlide(slideNum);
 	}
@@ -138,7 +138,7 @@ public class ObjectSlider : TouchObject {
 		// Slides are prefabs in Resources named slideName plus the number from 1, e.g. "none3".
 		GameObject obj=Resources.Load(slideName+n.ToString()) as GameObject;
 		if(obj!=null) {
-			gm=(GameObject)Instantiate(obj,transform.position,transform.rotation);
+			gm=Instantiate(obj,transform.position,transform.rotation);
 			gm.transform.parent=transform;
 		}
 		return gm;

@@ -32,7 +32,7 @@ public class ObjectSliderSprite : TouchObject {
 		}
 		if(randomStartSlide) {
 			// Random start slide is 1..slideCount because the int Range excludes the top.
-			slideNum=Mathf.Min(slideCount,(int)Mathf.Round((float)UnityEngine.Random.Range(1,(slideCount+1))));
+			slideNum=Mathf.Min(slideCount,(int)Mathf.Round(UnityEngine.Random.Range(1,(slideCount+1))));
 		}
 		slide=getSlide(slideNum);
 	}
@@ -145,7 +145,7 @@ public class ObjectSliderSprite : TouchObject {
 		obj.AddComponent<SpriteTextureMap2D>();
 		obj.GetComponent<SpriteTextureMap2D>().setPictureName(pictureName);
 		if(obj.GetComponent<MeshFilter>().mesh!=null) {
-			gm=(GameObject)Instantiate(obj,transform.position,transform.rotation);
+			gm=Instantiate(obj,transform.position,transform.rotation);
 			gm.transform.parent=transform;
 		}
 		DestroyImmediate(obj);

@@ -102,7 +102,7 @@ public class ObjectStates : ObjBase
 
         if (prefab != null)
         {
-            state = Instantiate(prefab, this.transform.position, this.transform.rotation) as GameObject;
+            state = Instantiate(prefab, this.transform.position, this.transform.rotation);
             state.transform.parent = this.gameObject.transform;
         }
         return state;
