@@ -42,7 +42,7 @@ public class ObjectFade : TouchObject
 
   protected override void Update_This()
   {
-    if ((double) this.da == 0.0 || !this.isOn)
+    if (this.da == 0f || !this.isOn)
       return;
     Color color = this.GetComponent<Renderer>().material.color;
     // da is plus or minus 1, so a full 0 to 1 change takes fadeTime seconds; alpha never goes
@@ -51,14 +51,14 @@ public class ObjectFade : TouchObject
     this.alpha = color.a;
     this.GetComponent<Renderer>().material.color = color;
     // Fading down ends only at alpha 0 and rising ends only at 1, not at alphaMin or alphaMax.
-    if ((double) this.da < 0.0 && (double) color.a <= 0.0)
+    if (this.da < 0f && color.a <= 0f)
     {
       this.da = 0.0f;
       if (this.messageFadeFinish != null)
         SendMessage(this.messageFadeFinish);
       this.isOn = false;
     }
-    if ((double) this.da <= 0.0 || (double) color.a < 1.0)
+    if (this.da <= 0f || color.a < 1f)
       return;
     this.da = 0.0f;
     if (this.messageRiseFinish != null)
@@ -73,7 +73,7 @@ public class ObjectFade : TouchObject
     this.alpha = this.alphaMax;
     if (!this.started)
       this.init();
-    if ((double) this.alpha <= (double) this.alphaMin)
+    if (this.alpha <= this.alphaMin)
       return;
     this.da = -1f;
     this.isOn = true;
@@ -83,7 +83,7 @@ public class ObjectFade : TouchObject
   {
     if (!this.started)
       this.init();
-    if ((double) this.alpha >= (double) this.alphaMax)
+    if (this.alpha >= this.alphaMax)
       return;
     this.da = 1f;
     this.isOn = true;
@@ -93,7 +93,7 @@ public class ObjectFade : TouchObject
   {
     if (!this.started)
       this.init();
-    if ((double) this.da != 0.0)
+    if (this.da != 0f)
       return;
     // In one-way mode the start point is reset each time, so repeated triggers always fade in the
     // same direction.
@@ -105,7 +105,7 @@ public class ObjectFade : TouchObject
         this.alpha = this.alphaMax;
     }
     // An alpha above alphaMin fades down; otherwise it fades up.
-    if ((double) this.alpha > (double) this.alphaMin)
+    if (this.alpha > this.alphaMin)
       this.fadeDown();
     else
       this.fadeUp();
@@ -135,7 +135,7 @@ public class ObjectFade : TouchObject
 
   protected override void CatchMessage(string message)
   {
-    if (message == null || message.Length <= 0 || !(message == this.messageToStart))
+    if (message == null || message.Length <= 0 || message != this.messageToStart)
       return;
     this.startFade();
   }

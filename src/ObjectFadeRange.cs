@@ -17,13 +17,13 @@ public class ObjectFadeRange : ObjBase
 
   private void Update()
   {
-    float num = (this.transform.position - Camera.main.transform.position).magnitude;
+    float range = (this.transform.position - Camera.main.transform.position).magnitude;
     // Changes under 0.01 are skipped.
-    if ((double) Mathf.Abs(num - this.lastRange) <= 0.00999999977648258)
+    if (Mathf.Abs(range - this.lastRange) <= 0.01f)
       return;
     // With defaults, distance 100 gives full scale, 150 half and 200 or more zero.
-    float a = (this.rangeTo - num) / (this.rangeTo - this.rangeFrom);
-    float num1 = Mathf.Max(0.0f, Mathf.Min(1f, a));
-    this.transform.localScale = this.startScale * num1;
+    float part = (this.rangeTo - range) / (this.rangeTo - this.rangeFrom);
+    float scale = Mathf.Max(0.0f, Mathf.Min(1f, part));
+    this.transform.localScale = this.startScale * scale;
   }
 }

@@ -10,7 +10,7 @@ public class ObjectFadeiTween : TouchObject
   protected override void onTapAction()
   {
     // Fades this object to alpha over fadeTime, then iTween calls onComplete on this object.
-    iTween.FadeTo(this.gameObject, ObjBase.Hash(new object[10]
+    iTween.FadeTo(this.gameObject, ObjBase.Hash(new object[]
     {
       "alpha",
       alpha,

@@ -7,7 +7,7 @@ using UnityEngine;
 public class ObjectFallZ : TouchObject
 {
 	public float scaleVsDeep = 1f;
-	public Vector3 startSpeed = (Vector3) Vector2.zero;
+	public Vector3 startSpeed = Vector3.zero;
 	public float startRotationMin;
 	public float startRotationMax;
 	public float lifeTime = -1f;
@@ -48,12 +48,12 @@ public class ObjectFallZ : TouchObject
     {
       // A force equal to 10 times the mass pushes along +Z.
       this.GetComponent<Rigidbody>().AddForce(new Vector3(0.0f, 0.0f, this.GetComponent<Rigidbody>().mass * 10f), ForceMode.Force);
-      float num = Mathf.Abs(this.transform.position.z - this.startZ);
+      float depth = Mathf.Abs(this.transform.position.z - this.startZ);
       // Scale is 1 / (depth * scaleVsDeep + 1), e.g. depth 3 at 1 gives 0.25.
-      float num1 = 1f / (num * this.scaleVsDeep + 1f);
-      this.transform.localScale = Vector3.one * num1;
+      float scale = 1f / (depth * this.scaleVsDeep + 1f);
+      this.transform.localScale = Vector3.one * scale;
     }
-    if ((double) this.lifeTime <= 0.0 || !this.started || (double) Time.time - (double) this.startTime <= (double) this.lifeTime)
+    if (this.lifeTime <= 0f || !this.started || (double) Time.time - this.startTime <= this.lifeTime)
       return;
     this.delete();
   }

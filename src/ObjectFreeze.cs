@@ -21,7 +21,7 @@ public class ObjectFreeze : ObjBase
 
   private void freezeAll()
   {
-    Debug.Log((object) ("++++++" + this.name + " frozen"));
+    Debug.Log("++++++" + this.name + " frozen");
     TouchObject[] components = this.GetComponents<TouchObject>();
     if (components != null)
     {
@@ -34,7 +34,7 @@ public class ObjectFreeze : ObjBase
 
   protected override void CatchMessage(string message)
   {
-    if (this.messageToStart == null || this.messageToStart.Length <= 0 || !(this.messageToStart == message))
+    if (this.messageToStart == null || this.messageToStart.Length <= 0 || this.messageToStart != message)
       return;
     this.freezeAll();
   }

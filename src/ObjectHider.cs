@@ -18,8 +18,8 @@ public class ObjectHider : TouchObject {
     }
 
     private void SetVisible(GameObject obj, bool visible) {
-        if ((Object) obj != (Object) null) {
-            if ((Object) obj.GetComponent<Renderer>() != (Object) null)
+        if (obj != null) {
+            if (obj.GetComponent<Renderer>() != null)
                 obj.GetComponent<Renderer>().enabled = visible;
             for (int index = 0; index < obj.transform.childCount; ++index)
                 this.SetVisible(obj.transform.GetChild(index).gameObject, visible);
@@ -39,7 +39,7 @@ public class ObjectHider : TouchObject {
             this.visible = false;
             this.SetVisible(this.gameObject, this.visible);
         }
-        if (!(message == this.messageToUnhide))
+        if (message != this.messageToUnhide)
             return;
         this.visible = true;
         this.SetVisible(this.gameObject, this.visible);
