@@ -80,11 +80,9 @@ public class ObjectTarget : TouchObject
 
     void enlarge()
     {
-        float v = enlargeScale;;
-
-        transform.localScale = new Vector3(startScale.x * v, startScale.y * v, startScale.z * v);
+        transform.localScale = new Vector3(startScale.x * enlargeScale, startScale.y * enlargeScale, startScale.z * enlargeScale);
         // myScale holds the enlarged scale so Update_This can shrink from it step by step.
-        myScale = startScale * v;
+        myScale = startScale * enlargeScale;
         isScaled = true;
     }
 }
