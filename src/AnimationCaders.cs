@@ -39,13 +39,13 @@ public class AnimationCaders : MonoBehaviour {
             //расчет текущей строчки
             int currFloatInt = (int)currFloat;
 
-            int maxCadersInCow = (int)((texSize.x + cadersPadding) / (spr.Size.x + cadersPadding));
-            int cow = (int)Mathf.Floor(currFloatInt / maxCadersInCow);
+            int maxCadersInRow = (int)((texSize.x + cadersPadding) / (spr.Size.x + cadersPadding));
+            int row = (int)Mathf.Floor(currFloatInt / maxCadersInRow);
             //смещение в строке
-            int pos = currFloatInt - cow * maxCadersInCow;
+            int pos = currFloatInt - row * maxCadersInRow;
 
             float x = firstTexCoords.x + pos * (spr.Size.x + cadersPadding);
-            float y = firstTexCoords.y + cow * (spr.Size.y + cadersPadding);
+            float y = firstTexCoords.y + row * (spr.Size.y + cadersPadding);
             float w = firstTexCoords.width;
             float h = firstTexCoords.height;
 

@@ -17,10 +17,10 @@ public class ObjectCompensator : ObjBase {
 		// A root object has no parent and is left as it is.
 		if(transform.parent!=null){
 			Quaternion rotation=transform.rotation;
-			Quaternion parentRotation=transform.localRotation;
-			transform.localRotation=new Quaternion(parentRotation.x-rotation.x*rate.x,
-			                                       parentRotation.y-rotation.y*rate.y,
-			                                       parentRotation.z-rotation.z*rate.z,
+			Quaternion localRotation=transform.localRotation;
+			transform.localRotation=new Quaternion(localRotation.x-rotation.x*rate.x,
+			                                       localRotation.y-rotation.y*rate.y,
+			                                       localRotation.z-rotation.z*rate.z,
 			                                       rotation.w);
 		}
 	}

@@ -68,13 +68,13 @@ public class ObjectHorovod : TouchObject {
     		Vector3 pos = transform.GetChild (i).transform.position;
     		//тригонометрия!
     		angle[i] = Mathf.Atan2 (pos.y-y0, pos.x-x0);
-    		// rr is the ellipse radius along this child's angle, and ttt is the child's actual
-    		// distance from the centre.
-    		float rr = Mathf.Sqrt (Mathf.Pow(a*Mathf.Cos (angle[i]), 2) + Mathf.Pow(b*Mathf.Sin (angle[i]), 2));
-    		float ttt = Mathf.Sqrt (Mathf.Pow(pos.x-x0, 2) + Mathf.Pow(pos.y-y0, 2));
+    		// ellipseRadius is the ellipse radius along this child's angle, and distance is the
+    		// child's actual distance from the centre.
+    		float ellipseRadius = Mathf.Sqrt (Mathf.Pow(a*Mathf.Cos (angle[i]), 2) + Mathf.Pow(b*Mathf.Sin (angle[i]), 2));
+    		float distance = Mathf.Sqrt (Mathf.Pow(pos.x-x0, 2) + Mathf.Pow(pos.y-y0, 2));
     		
    			// Per-child factor, so a child that starts off the ellipse keeps its own orbit.
-   			rate[i] = ttt/rr;
+   			rate[i] = distance/ellipseRadius;
     	}
     }//init
     //----------------------------------------------------    
