@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class ObjectAnimator : ObjectAnimatorClass
 {
-	bool  	fisrtPlay = true;
+	bool  	firstPlay = true;
 	float 	dTime;
 	bool	isPlaying;
 	float	pauseTime = -1.0f;
@@ -96,7 +96,7 @@ public class ObjectAnimator : ObjectAnimatorClass
 		{
 			// From the second tap on, speed flips sign; when reversed, time jumps to the end so it
 			// runs backwards.
-			if (frontAndBack && !fisrtPlay)
+			if (frontAndBack && !firstPlay)
 			{
 				AnimationState state = GetComponent<Animation>()[GetComponent<Animation>().clip.name];
 				state.speed *= -1.0f;
@@ -105,7 +105,7 @@ public class ObjectAnimator : ObjectAnimatorClass
 					state.time = state.length;
 				}
 			}
-			fisrtPlay = false;
+			firstPlay = false;
 			startPlay();
 		}
 		if (onClickPause > 0.0f)

@@ -13,7 +13,7 @@ public class ObjectDrag : TouchObject {
 	
 	private bool isDrag=false;
 	private bool isBack=false;
-	private Vector3 basePostion=Vector3.zero;
+	private Vector3 basePosition=Vector3.zero;
 	private Vector3 lastObjPos;
 	private float dragDist=1f;
 	
@@ -33,15 +33,15 @@ public class ObjectDrag : TouchObject {
 			                      Random.Range(dragRect.yMin,dragRect.yMax),
 			                      0);
 		}
-		basePostion=transform.position;
-		transform.position=basePostion+randPlace;
+		basePosition=transform.position;
+		transform.position=basePosition+randPlace;
 	}
 	
 	// Update is called once per frame
 	override protected void Update_This () {
 		// Movement over 2 units from base by other means also counts as dragging.
-		if (!isBack && !isDrag && basePostion.magnitude>0) {
-			Vector3 dist=transform.position-basePostion;
+		if (!isBack && !isDrag && basePosition.magnitude>0) {
+			Vector3 dist=transform.position-basePosition;
 			if (dist.magnitude > 2) {
 				isDrag = true;
 			}
@@ -57,7 +57,7 @@ public class ObjectDrag : TouchObject {
 		if (!isBack || isDrag) {
 			return;
 		}
-		Vector3 delta = basePostion - transform.position; 
+		Vector3 delta = basePosition - transform.position; 
 		// Return speed scales with distance over the drag distance; e.g. 100 away after a 100 drag
 		// moves 20 per frame.
 		if (delta.magnitude > 10) {			
@@ -65,7 +65,7 @@ public class ObjectDrag : TouchObject {
 			transform.position+=delta.normalized*vel;
 		} else {
 			// Inside 10 units it snaps home and sends onBackMessage.
-			transform.position=basePostion;
+			transform.position=basePosition;
 			isBack=false;
 			isDrag=false;
 			if(onBackMessage!=null && onBackMessage.Length>0){
@@ -86,14 +86,14 @@ public class ObjectDrag : TouchObject {
 		isDrag=true;
 		// Slide delta is taken from where the tap started, clamped to the drag box around base.
 		Vector3 p=lastObjPos+(Vector3)delta;
-		p.x=Mathf.Max(Mathf.Min(p.x,basePostion.x+dragRect.xMax),basePostion.x+dragRect.xMin);
-		p.y=Mathf.Max(Mathf.Min(p.y,basePostion.y+dragRect.yMax),basePostion.y+dragRect.yMin);
+		p.x=Mathf.Max(Mathf.Min(p.x,basePosition.x+dragRect.xMax),basePosition.x+dragRect.xMin);
+		p.y=Mathf.Max(Mathf.Min(p.y,basePosition.y+dragRect.yMax),basePosition.y+dragRect.yMin);
 		p.z=transform.position.z;
 		transform.position=p;		
 	}
 
 	private float getDragDist(){
-		Vector3 delta=transform.position - basePostion;
+		Vector3 delta=transform.position - basePosition;
 		// At least 20, keeping the return speed bounded for short drags.
 		return Mathf.Max(20f,delta.magnitude);
 	}
@@ -101,11 +101,11 @@ public class ObjectDrag : TouchObject {
 	// Getters/setters
 	
 	public Vector3 getBasePosition(){
-		return basePostion;
+		return basePosition;
 	}
 	
 	public void setBasePosition(Vector3 basePosition){
-		basePostion=basePosition;
+		this.basePosition=basePosition;
 	}
 	
 	public bool IsDrag(){
