@@ -17,7 +17,7 @@ public class RecordAdsData
         public string goto_url_ios;
         public string goto_url_android;
         /// <summary>
-        /// Minutes to wait; the shown code only prints it.
+        /// Minutes before this ad may show again (a clicked ad waits a day instead).
         /// </summary>
         public int delay_mins;
 
