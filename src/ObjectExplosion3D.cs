@@ -28,28 +28,28 @@ public class ObjectExplosion3D : ObjectExplosion
 
   protected override void generatePieces(Vector3 srcPos)
   {
-    Vector3 zero = Vector3.zero;
+    Vector3 randomDir = Vector3.zero;
     Quaternion rotation = this.transform.rotation;
-    float x = pieceScale;
+    float scale = pieceScale;
     for (int index = 0; index < pieceNumber; ++index)
     {
       // Random.Range with ints excludes the upper bound, so with the defaults 1 and 2 every piece
       // loads pieceName + "1".
-      string pName = pieceName + (object) UnityEngine.Random.Range(pieceNFrom, pieceNTo);
+      string pName = pieceName + UnityEngine.Random.Range(pieceNFrom, pieceNTo);
       GameObject piece = this.getPiece(pName);
       piece.name += index.ToString();
       ObjectFallSimple objectFallSimple = piece.AddComponent<ObjectFallSimple>();
       // Integer Range(-100, 100) can give all zeros; normalized of a zero vector is zero, so that
       // piece sits at srcPos with no velocity.
-      zero = new Vector3((float) UnityEngine.Random.Range(-100, 100), (float) UnityEngine.Random.Range(-100, 100), (float) UnityEngine.Random.Range(-100, 100));
-      Vector3 normalized = zero.normalized;
+      randomDir = new Vector3(UnityEngine.Random.Range(-100, 100), UnityEngine.Random.Range(-100, 100), UnityEngine.Random.Range(-100, 100));
+      Vector3 direction = randomDir.normalized;
       // Pieces start 5 to 39 units out from srcPos along their flight direction.
-      Vector3 vector3_1 = srcPos + normalized * (float) UnityEngine.Random.Range(5, 40);
+      Vector3 position = srcPos + direction * UnityEngine.Random.Range(5, 40);
       rotation = UnityEngine.Random.rotation;
       // Each piece gets a scale factor between half and all of pieceScale, applied to this
       // object's own scale below.
-      x = UnityEngine.Random.Range(pieceScale / 2f, pieceScale);
-      piece.transform.position = vector3_1;
+      scale = UnityEngine.Random.Range(pieceScale / 2f, pieceScale);
+      piece.transform.position = position;
       if (this.spin == ObjectExplosion.SpinType.ROTATE)
       {
         piece.transform.rotation = rotation;
@@ -57,8 +57,8 @@ public class ObjectExplosion3D : ObjectExplosion
       }
       piece.transform.parent = getParent();
       // Setting localScale after reparenting makes the factor apply relative to the new parent.
-      piece.transform.localScale = this.gameObject.transform.localScale * x;
-      objectFallSimple.addVelocity(normalized * UnityEngine.Random.Range(pieceSpeed / 2f, pieceSpeed));
+      piece.transform.localScale = this.gameObject.transform.localScale * scale;
+      objectFallSimple.addVelocity(direction * UnityEngine.Random.Range(pieceSpeed / 2f, pieceSpeed));
       objectFallSimple.spin = spin;
       // Lifetime varies by up to 10% either way, e.g. 2s becomes 1.8 to 2.2s, so pieces do not all
       // vanish on the same frame.
@@ -87,19 +87,19 @@ public class ObjectExplosion3D : ObjectExplosion
   protected override void explode(Vector3 pos)
   {
     // Calls within delay seconds of the last explosion are ignored.
-    if ((double) Time.time - (double) tapTime < (double) delay)
+    if ((double) Time.time - (double) tapTime < delay)
       return;
 
     GameObject original = Resources.Load(explosionName) as GameObject;
     if (original != null)
     {
-      GameObject gameObject = Instantiate<GameObject>(original, transform.position, transform.rotation);
-      gameObject.transform.parent = getParent();
-      var component = gameObject.GetComponent<SFXExplosion>();
-      if (component != null)
+      GameObject effect = Instantiate(original, transform.position, transform.rotation);
+      effect.transform.parent = getParent();
+      var sfx = effect.GetComponent<SFXExplosion>();
+      if (sfx != null)
       {
-        component.explodeOnStart = true;
-        component.parentName = name;
+        sfx.explodeOnStart = true;
+        sfx.parentName = name;
       }
     }
 
@@ -107,14 +107,14 @@ public class ObjectExplosion3D : ObjectExplosion
     this.createCrashSprite(this.transform.position);
     // Pieces are skipped when the frame rate is at or under 10 fps, though the effect prefab and
     // crash sprite still appear.
-    if ((double) (1f / Time.deltaTime) > 10.0)
+    if (1f / Time.deltaTime > 10.0)
       this.generatePieces(pos);
     if (this.explodeOnTap)
     {
       this.toKill = true;
       if (this.GetComponent<Renderer>() != null)
         this.GetComponent<Renderer>().enabled = false;
-      if ((Object) this.GetComponent<Collider>() != (Object) null)
+      if (this.GetComponent<Collider>() != null)
         this.GetComponent<Collider>().enabled = false;
     }
 

@@ -12,11 +12,11 @@ public class ObjectExplosionChilds : ObjectExplosion
   /// </summary>
   private ArrayList getChildList(GameObject obj)
   {
-    ArrayList arrayList = (ArrayList) null;
-    if ((Object) obj != (Object) null)
+    ArrayList list = null;
+    if (obj != null)
     {
-      arrayList = new ArrayList();
-      arrayList.Add((object) obj);
+      list = new ArrayList();
+      list.Add(obj);
       for (int index = 0; index < obj.transform.childCount; ++index)
       {
         ArrayList childList = this.getChildList(obj.transform.GetChild(index).gameObject);
@@ -24,12 +24,12 @@ public class ObjectExplosionChilds : ObjectExplosion
         {
           for (int i = 0; i < childList.Count; ++i)
           {
-            arrayList.Add(childList[i]);
+            list.Add(childList[i]);
           }
         }
       }
     }
-    return arrayList;
+    return list;
   }
 
   private void clearObject(GameObject obj)
@@ -42,7 +42,7 @@ public class ObjectExplosionChilds : ObjectExplosion
       // The explosion component itself is kept; every other TouchObject on the piece is removed so
       // it stops reacting to input.
       if (components[index].GetInstanceID() != this.GetInstanceID())
-        Object.Destroy((Object) components[index]);
+        Object.Destroy(components[index]);
     }
   }
 
@@ -52,19 +52,19 @@ public class ObjectExplosionChilds : ObjectExplosion
     // The list includes this object itself, so it is reparented and falls as well.
     for (int index = 0; index < childList.Count; ++index)
     {
-      GameObject gameObject = (GameObject) childList[index];
-      this.clearObject(gameObject);
-      ObjectFallSimple objectFallSimple = gameObject.AddComponent<ObjectFallSimple>();
+      GameObject child = (GameObject) childList[index];
+      this.clearObject(child);
+      ObjectFallSimple objectFallSimple = child.AddComponent<ObjectFallSimple>();
       if (this.spin == ObjectExplosion.SpinType.ROTATE)
         objectFallSimple.addTorque(this.getTorqueSpeed());
-      gameObject.transform.parent = this.getParent();
+      child.transform.parent = this.getParent();
       // Direction is taken from the child's offset to this object; this object itself gives a zero
       // offset.
-      Vector3 normalized = (gameObject.transform.position - this.transform.position).normalized;
+      Vector3 direction = (child.transform.position - this.transform.position).normalized;
       // A zero offset falls back to a random direction in the XY plane.
-      if (normalized.magnitude == 0.0)
-        normalized = new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f)).normalized;
-      objectFallSimple.addVelocity(normalized * UnityEngine.Random.Range(this.pieceSpeed / 2f, this.pieceSpeed));
+      if (direction.magnitude == 0.0)
+        direction = new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f)).normalized;
+      objectFallSimple.addVelocity(direction * UnityEngine.Random.Range(this.pieceSpeed / 2f, this.pieceSpeed));
       objectFallSimple.spin = this.spin;
       objectFallSimple.lifeTime = this.pieceLifeTime * (1f + UnityEngine.Random.Range(-0.1f, 0.1f));
       objectFallSimple.accelerationRate = 1000f;
@@ -73,14 +73,14 @@ public class ObjectExplosionChilds : ObjectExplosion
 
   protected override void explode(Vector3 pos)
   {
-    if ((double) Time.time - (double) this.tapTime < (double) this.delay)
+    if ((double) Time.time - (double) this.tapTime < this.delay)
       return;
     this.tapTime = Time.time;
     this.createCrashSprite(this.transform.position);
     this.generatePieces(pos);
     // Collider is disabled only when exploding on tap; the renderer stays visible since the object
     // itself is a piece.
-    if (!this.explodeOnTap || !((Object) this.GetComponent<Collider>() != (Object) null))
+    if (!this.explodeOnTap || this.GetComponent<Collider>() == null)
       return;
     this.GetComponent<Collider>().enabled = false;
   }

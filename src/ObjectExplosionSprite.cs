@@ -14,22 +14,22 @@ public class ObjectExplosionSprite : ObjectExplosion
 
   private GameObject getPiece(int id)
   {
-    GameObject gameObject = new GameObject();
-    gameObject.name = this.name + " piece";
-    gameObject.AddComponent<MeshFilter>();
-    gameObject.AddComponent<MeshRenderer>();
-    gameObject.GetComponent<Renderer>().sharedMaterial = this.GetComponent<Renderer>().sharedMaterial;
-    gameObject.AddComponent<SpriteTextureMap2D>();
-    int num = id;
+    GameObject piece = new GameObject();
+    piece.name = this.name + " piece";
+    piece.AddComponent<MeshFilter>();
+    piece.AddComponent<MeshRenderer>();
+    piece.GetComponent<Renderer>().sharedMaterial = this.GetComponent<Renderer>().sharedMaterial;
+    piece.AddComponent<SpriteTextureMap2D>();
+    int pieceN = id;
     // Out-of-range ids, including -1 from random mode, choose a random index from pieceNFrom up to
     // but not including pieceNTo.
-    if (num < 0 || num >= this.pieceNTo)
-      num = (int) Mathf.Round((float) UnityEngine.Random.Range(this.pieceNFrom, this.pieceNTo));
+    if (pieceN < 0 || pieceN >= this.pieceNTo)
+      pieceN = (int) Mathf.Round(UnityEngine.Random.Range(this.pieceNFrom, this.pieceNTo));
     // A negative bound drops the number, so every piece uses pieceName + ".png".
-    string pictureName = pieceName + (this.pieceNFrom < 0 || this.pieceNTo < 0 ? string.Empty : num.ToString()) + ".png";
+    string pictureName = pieceName + (this.pieceNFrom < 0 || this.pieceNTo < 0 ? string.Empty : pieceN.ToString()) + ".png";
 
     
-    SpriteTextureMap2D textureMap2D = gameObject.GetComponent<SpriteTextureMap2D>();
+    SpriteTextureMap2D textureMap2D = piece.GetComponent<SpriteTextureMap2D>();
     textureMap2D.setPictureName(pictureName);
     TextureMapItem sprite = textureMap2D.getTexMap().getItem(pictureName);
     // Zero offset is the sprite's offset as a fraction of its size, e.g. offset 16 on size 64
@@ -40,20 +40,20 @@ public class ObjectExplosionSprite : ObjectExplosion
 
     if (this.collidablePieces)
     {
-      gameObject.AddComponent<Rigidbody>();
-      gameObject.AddComponent<SphereCollider>();
+      piece.AddComponent<Rigidbody>();
+      piece.AddComponent<SphereCollider>();
     }
-    return gameObject;
+    return piece;
   }
 
   protected override void generatePieces(Vector3 srcPos)
   {
     for (int index = 0; index < pieceNumber; ++index)
     {
-      Vector3 position1 = new Vector3();
-      Vector3 position2 = srcPos;
+      Vector3 direction = new Vector3();
+      Vector3 position = srcPos;
       Quaternion rotation = this.transform.rotation;
-      float x = pieceScale;
+      float scale = pieceScale;
       int id = -1;
       // From centre, pieces take consecutive ids starting at pieceNFrom, one per index.
       if (this.startFromCenter)
@@ -65,20 +65,20 @@ public class ObjectExplosionSprite : ObjectExplosion
       {
         // From centre, each piece flies along its own sprite offset, so pieces spread out from
         // where they sat in the picture.
-        Vector2 vector2 = (Vector2) this.getSprVector(piece).normalized;
-        position1 = new Vector3(vector2.x * 10f, vector2.y * 10f, 0.0f);
+        Vector2 sprDir = this.getSprVector(piece).normalized;
+        direction = new Vector3(sprDir.x * 10f, sprDir.y * 10f, 0.0f);
       }
       else
       {
-        position1 = new Vector3((float) UnityEngine.Random.Range(-100, 100), (float) UnityEngine.Random.Range(-100, 100), 0.0f);
-        position2 += position1.normalized * (float) UnityEngine.Random.Range(5, 40);
+        direction = new Vector3(UnityEngine.Random.Range(-100, 100), UnityEngine.Random.Range(-100, 100), 0.0f);
+        position += direction.normalized * UnityEngine.Random.Range(5, 40);
         rotation = UnityEngine.Random.rotation;
         // Zeroing x and y of the quaternion leaves a rotation only around Z, keeping pieces flat
         // in the screen plane.
         rotation.x = rotation.y = 0.0f;
-        x = UnityEngine.Random.Range(pieceScale / 2f, pieceScale);
+        scale = UnityEngine.Random.Range(pieceScale / 2f, pieceScale);
       }
-      piece.transform.position = position2;
+      piece.transform.position = position;
       if (this.spin == ObjectExplosion.SpinType.ROTATE)
       {
         if (!this.startFromCenter)
@@ -86,8 +86,8 @@ public class ObjectExplosionSprite : ObjectExplosion
         objectFallSimple.addTorque(this.getTorqueSpeed());
       }
       piece.transform.parent = this.getParent();
-      piece.transform.localScale = this.gameObject.transform.localScale * x;
-      objectFallSimple.addVelocity(position1.normalized * UnityEngine.Random.Range(this.pieceSpeed / 2f, this.pieceSpeed));
+      piece.transform.localScale = this.gameObject.transform.localScale * scale;
+      objectFallSimple.addVelocity(direction.normalized * UnityEngine.Random.Range(this.pieceSpeed / 2f, this.pieceSpeed));
       objectFallSimple.spin = this.spin;
       objectFallSimple.lifeTime = this.pieceLifeTime * (1f + UnityEngine.Random.Range(-0.1f, 0.1f));
       objectFallSimple.accelerationRate = 1000f;
@@ -96,11 +96,11 @@ public class ObjectExplosionSprite : ObjectExplosion
 
   private Vector3 getSprVector(GameObject obj)
   {
-    Vector3 zero = Vector3.zero;
-    SpriteTextureMap2D component = obj.GetComponent<SpriteTextureMap2D>();
-    if ((Object) component != (Object) null)
-      zero = (Vector3) component.getOffset();
-    return zero;
+    Vector3 offset = Vector3.zero;
+    SpriteTextureMap2D textureMap = obj.GetComponent<SpriteTextureMap2D>();
+    if (textureMap != null)
+      offset = textureMap.getOffset();
+    return offset;
   }
 
   protected override void explode(Vector3 pos)
@@ -115,7 +115,7 @@ public class ObjectExplosionSprite : ObjectExplosion
     toKill = true;
     if (GetComponent<Renderer>() != null)
       GetComponent<Renderer>().enabled = false;
-    if (!((Object) GetComponent<Collider>() != (Object) null))
+    if (GetComponent<Collider>() == null)
       return;
     GetComponent<Collider>().enabled = false;
   }
