@@ -178,8 +178,8 @@ public class ObjectBuildingLarge : ObjectBuilding {
 				itemCount++;
 				if(countAction!=null){
 					// Each removed piece reports an equal share, e.g. 10 pieces report 0.1 each.
-					float f=1f/((float)items.Count);
-					countAction(f);
+					float share=1f/items.Count;
+					countAction(share);
 				}
 				// After every piece has reported, the building announces destruction and deletes
 				// itself once audio ends.

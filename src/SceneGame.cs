@@ -17,13 +17,13 @@ public class SceneGame : SCENE
 	public static bool IsTrashTime()
 	{
 		// This works only in a SceneGame scene; other scenes return false or ignore the call.
-		SceneGame scene = ((SCENE)SCENE.currScene).gameObject.GetComponent<SceneGame>();
+		SceneGame scene = SCENE.currScene.gameObject.GetComponent<SceneGame>();
 		if (scene != null) return scene.isTrashTime();
 		return false;
 	}
 	public static void AddDamage(float damage)
 	{
-		SceneGame scene = ((SCENE)SCENE.currScene).gameObject.GetComponent<SceneGame>();
+		SceneGame scene = SCENE.currScene.gameObject.GetComponent<SceneGame>();
 		if (scene != null) scene.addDamage(damage);
 	}
 
@@ -224,14 +224,14 @@ public class SceneGame : SCENE
 		int[] stars = LEVELS.getStarsSinners(currLevel);
 		sinnersScale = cs.GetComponent<ControlScale>();
 		sinnersScale.transform.localPosition = counterSinners.transform.position + Vector3.down*20;
-		sinnersScale.Init(stars[2], stars[1], stars[0], (float)currLevel.population, 1);
+		sinnersScale.Init(stars[2], stars[1], stars[0], currLevel.population, 1);
 	}
 
 	void darkenSky()
 	{
 		// Square root makes the sky darken fast early on: with 100 items, 25 destroyed gives 0.5
 		// and 64 destroyed gives 0.8.
-		float darkness=Mathf.Sqrt((float)countBuilds/(float)items.Length);
+		float darkness=Mathf.Sqrt((float)countBuilds/items.Length);
 		// The 0.9 factor caps darkness, so the sky layer's alpha is never below 0.1 even when
 		// every item is gone.
 		setSkyDarkness(0.9f*darkness);
@@ -393,7 +393,7 @@ public class SceneGame : SCENE
 		float evacu = 1;
 		if (trashStartTime > 0)
 		{
-			float time = (float)(Time.time - trashStartTime);
+			float time = Time.time - trashStartTime;
 			// Population falls in a line with scaled elapsed time: with a 60 s evacuation and rate
 			// 1.5, after 20 s 50% is left.
 			evacu = Mathf.Max(0, levelData.evacuationTime - time*getEvacuationSpeedRate()) / levelData.evacuationTime;
