@@ -89,14 +89,14 @@ public class BotShip : Bot {
 			Vector3 dirToNormal = (dirTarget - dir).normalized * Time.deltaTime * velocityTurn;
 			dirToNormal.y = 0;
 
-			Vector3 d4 = (dirTarget - dir);
-			d4.y = 0;
+			Vector3 fullTurn = (dirTarget - dir);
+			fullTurn.y = 0;
 
 			// The turn per frame is capped so the ship never turns past the target direction.
-			if (dirToNormal.magnitude < d4.magnitude) {
+			if (dirToNormal.magnitude < fullTurn.magnitude) {
 				dir += dirToNormal;
 			} else {
-				dir += d4;
+				dir += fullTurn;
 			}
 
 			dir.y = 0;

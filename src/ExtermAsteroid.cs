@@ -29,9 +29,9 @@
 		
 		private void onComplete() {
 			
-			var popo = ((GameObject) GameObject.Instantiate(Resources.Load("EXPLOSION1"), this.transform.position, this.transform.rotation)).GetComponent<SFXExplosion>();
-			popo.explodeOnStart = true;
-			popo.transform.localScale = Vector3.one*3;
+			var explosion = ((GameObject) GameObject.Instantiate(Resources.Load("EXPLOSION1"), this.transform.position, this.transform.rotation)).GetComponent<SFXExplosion>();
+			explosion.explodeOnStart = true;
+			explosion.transform.localScale = Vector3.one*3;
 			Explode ();
 			delete();
 		}

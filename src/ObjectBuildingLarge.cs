@@ -113,10 +113,10 @@ public class ObjectBuildingLarge : ObjectBuilding {
 				expl.groundTag=null;
 			}
 			for (int i=0;i<items.Count;i++) {
-				GameObject obj2=(GameObject)items[i];
-				if(obj2!=null){
-					if(Mathf.Abs (obj2.transform.position.y - obj.transform.position.y) < 0.1f){
-						expl=obj2.GetComponent<ObjectExplosion3D>();
+				GameObject other=(GameObject)items[i];
+				if(other!=null){
+					if(Mathf.Abs (other.transform.position.y - obj.transform.position.y) < 0.1f){
+						expl=other.GetComponent<ObjectExplosion3D>();
 						if(expl!=null){
 							expl.groundTag=null;
 						}

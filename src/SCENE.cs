@@ -110,21 +110,21 @@ public class SCENE : ObjBase
 		int progress = LEVELS.getLevelN();
 		if(progress>3)
 		{
-			bool havingExterms = false;
+			bool missingExterms = false;
 			// The alert opens when at least one of the three weapons is out of stock.
-			if(ACCOUNT.GetWeaponCount("ID_EXTERMS_ASTEROID") <= 0) havingExterms=true;
-			if(ACCOUNT.GetWeaponCount("ID_EXTERMS_QUAKE")    <= 0) havingExterms=true;
-			if(ACCOUNT.GetWeaponCount("ID_EXTERMS_BANG")     <= 0) havingExterms=true;
+			if(ACCOUNT.GetWeaponCount("ID_EXTERMS_ASTEROID") <= 0) missingExterms=true;
+			if(ACCOUNT.GetWeaponCount("ID_EXTERMS_QUAKE")    <= 0) missingExterms=true;
+			if(ACCOUNT.GetWeaponCount("ID_EXTERMS_BANG")     <= 0) missingExterms=true;
 			
-			if(havingExterms)
+			if(missingExterms)
 			{
-				GameObject panelExterms = Instantiate(Resources.Load("MENU-ALERT-EXTERMS")) as GameObject;
+				GameObject alertExterms = Instantiate(Resources.Load("MENU-ALERT-EXTERMS")) as GameObject;
 				// Scale is set before and after Container2D.Add because adding can change the
 				// local scale.
-				panelExterms.transform.localScale = new Vector3(1f, 1f, 10f);
-				Container2D.Add(panelExterms);
-				panelExterms.transform.localPosition = Vector3.forward * 100f;
-				panelExterms.transform.localScale = new Vector3(1f, 1f, 10f);
+				alertExterms.transform.localScale = new Vector3(1f, 1f, 10f);
+				Container2D.Add(alertExterms);
+				alertExterms.transform.localPosition = Vector3.forward * 100f;
+				alertExterms.transform.localScale = new Vector3(1f, 1f, 10f);
 			}
 		}
 	}
@@ -211,13 +211,13 @@ public class SCENE : ObjBase
 
 	protected void outNeedSinners()
 	{
-		long config = ACCOUNT.GetTotalCollected();
-		LevelData nextLevel=LEVELS.getNextAvailableLevel(config);
+		long collected = ACCOUNT.GetTotalCollected();
+		LevelData nextLevel=LEVELS.getNextAvailableLevel(collected);
 
 		string str=strNextNo.getString();
 		// Remaining needed equals the next level's minSinners minus total collected, shown in
 		// millions (PUBLIC.longToBillion divides by a million), as both labels say.
-		if(nextLevel!=null) str=PUBLIC.insertString(strNext.getString(), '%', PUBLIC.longToBillion(nextLevel.minSinners-config)+" "+TXT_BILLION.getString());
+		if(nextLevel!=null) str=PUBLIC.insertString(strNext.getString(), '%', PUBLIC.longToBillion(nextLevel.minSinners-collected)+" "+TXT_BILLION.getString());
 
 		// Title
 		var text = createObjectText (new StringLocalized { en="x", ru="x"}, 18, FONT.FontType.GREY,Container2D.getContainer());
