@@ -21,7 +21,7 @@ public class ObjBase : MonoBehaviour
 	protected bool				  frozen = false;
 	protected bool				  isFlipped = false;
 	
-	protected AudioSource		  ba;
+	protected AudioSource		  cachedAudio;
 	
 	public static void initROOT()
 	{
@@ -135,16 +135,16 @@ public class ObjBase : MonoBehaviour
 	
 	protected AudioSource GetAudioSource()
 	{
-		if (ba == null)
+		if (cachedAudio == null)
 		{
-			ba = GetComponent<AudioSource>();
+			cachedAudio = GetComponent<AudioSource>();
 		}
-		if (ba == null)
+		if (cachedAudio == null)
 		{
-			ba = gameObject.AddComponent<AudioSource>();
-			ba.playOnAwake = false;
+			cachedAudio = gameObject.AddComponent<AudioSource>();
+			cachedAudio.playOnAwake = false;
 		}
-		return ba;
+		return cachedAudio;
 	}
 
 	public bool IsAudioPlaying()
