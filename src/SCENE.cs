@@ -69,7 +69,7 @@ public class SCENE : ObjBase
 
 	void CheckRating()
 	{
-		int ratingNew = (int)RATINGS.getRatingN();
+		int ratingNew = RATINGS.getRatingN();
 		// The first scene of a session only stores the rating; an event goes out only when the
 		// rating changes later.
 		if (ratingN < 0) ratingN = ratingNew;
