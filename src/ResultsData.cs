@@ -34,17 +34,17 @@ public class ResultsData
 	}
 
         
-	public new int getMoney ()
+	public int getMoney ()
 	{
 		return money;
 	}
 
-	public new void setMoney (int money)
+	public void setMoney (int money)
 	{
 		this.money = money;
 	}
 
-	public new void addMoney (int dmoney)
+	public void addMoney (int dmoney)
 	{
 		this.money += dmoney;   
 	}
