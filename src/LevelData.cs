@@ -35,7 +35,7 @@ public class LevelData
 
         if (stars >= 1 && stars <= 3)
         {
-            return (float)values[stars-1];
+            return values[stars-1];
         }
 
         // Any star count outside 1..3 returns -1 rather than throwing.
