@@ -609,10 +609,10 @@ public class ACCOUNT : XMLStoreClass {
 
     
 
-    public static int GetStars(string arend_id)
+    public static int GetStars(string arena_id)
     {
         if (account == null) account = new ACCOUNT();
-        return account.getStars(arend_id);
+        return account.getStars(arena_id);
     }
 
     public static int GetStars()

@@ -56,10 +56,10 @@ public class CryptoHelper
 	{
 		using (SymmetricAlgorithm cipher = GetCipherAlgorithm())
 		{
-			MemoryStream cryptoStream = new MemoryStream(encryptedData);
+			MemoryStream ms = new MemoryStream(encryptedData);
 			byte [] plainData = new byte[encryptedData.Length];
 			
-			using (CryptoStream cs = new CryptoStream(cryptoStream,
+			using (CryptoStream cs = new CryptoStream(ms,
 				cipher.CreateDecryptor(key, IV), CryptoStreamMode.Read))
 			{
 				cs.Read(plainData, 0, plainData.Length);
@@ -107,12 +107,12 @@ public class CryptoHelper
 	
 	public static void TestEncryptDecrypt()
     {
-        string plantText = "The quick brown fox jumps over the lazy dog";
+        string plainText = "The quick brown fox jumps over the lazy dog";
 
         byte[] key = HexHelper.HexStringToByteArray("0000000000000000000000000000000000000000000000000000000000000000");
 
 
-        byte[] encryptedData = EncryptUTF8(plantText, key);
+        byte[] encryptedData = EncryptUTF8(plainText, key);
 
         string decryptedText = DecryptUTF8(encryptedData, key);
     }

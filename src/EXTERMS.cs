@@ -86,10 +86,10 @@
 			
 			var lenByte = BitConverter.GetBytes(int.MaxValue).Length;
 			
-			int num = data.Length/lenByte;
+			int numValues = data.Length/lenByte;
 			
-			var weapons = new RecordWeapon[num - 1];
-			for(var i = 1; i < num; i++)
+			var weapons = new RecordWeapon[numValues - 1];
+			for(var i = 1; i < numValues; i++)
 			{
 				var n = i - 1;
 				if(n < items.Length) {

@@ -292,9 +292,9 @@ public class LEVELS
         return getLevelN(getAvailableLevel());
     }
     
-    static public int getLevelN(string lable)
+    static public int getLevelN(string scene_id)
     {
-        return getLevelN(getLevelData(lable));
+        return getLevelN(getLevelData(scene_id));
     }    
     
     /// <summary>

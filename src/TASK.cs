@@ -24,8 +24,8 @@ public class TASK
 
         if (scenes.Count > 0)
         {
-            int sceneId = UnityEngine.Random.Range(0, scenes.Count);
-            return ((string)scenes[sceneId]);
+            int index = UnityEngine.Random.Range(0, scenes.Count);
+            return ((string)scenes[index]);
         }
 
         return null;
