@@ -835,7 +835,7 @@ public class ACCOUNT : XMLStoreClass {
         return 0;
     }
 
-    public static void CheckfflineOrbitalCollected()
+    public static void CheckOfflineOrbitalCollected()
 	{
         AddOrbitalCollected(GetOfflineOrbitalCollected());
     }

@@ -140,7 +140,7 @@ public class BotOrbital : ObjBase
 	}
 
 	void onCompleteShot(){
-		ACCOUNT.CheckfflineOrbitalCollected ();
+		ACCOUNT.CheckOfflineOrbitalCollected ();
 		ACCOUNT.Save (10f);
 
 		ObjBase.SendMessageDown ("MESSAGE_ACCOUNT_CHANGED");

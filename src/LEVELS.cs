@@ -510,7 +510,7 @@ public class LEVELS
         return rez;
     }
     
-    static public int getLevesNum()
+    static public int getLevelsNum()
     {
         if (!ready) init();
 

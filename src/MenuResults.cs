@@ -22,7 +22,7 @@ public class MenuResults : ObjBase {
 
   private void Awake() {
     // Runs before any text is read, so totals shown later include collections made while offline.
-    ACCOUNT.CheckfflineOrbitalCollected();
+    ACCOUNT.CheckOfflineOrbitalCollected();
     GameObject icoCount = findWithNameDeep("icon-count");
     if(icoCount != null) {
       icon = icoCount.GetComponent<SpriteTextureMap2D>();

@@ -120,7 +120,7 @@ public class ORBITALS
             repairCost = new Money {ingame = 50}, 
             cost = new Money(){ ingame = 0 },
             required_sinners = 35000000, 
-            requires_stars = LEVELS.getLevesNum() * 3,
+            requires_stars = LEVELS.getLevelsNum() * 3,
         },
 
         new RecordOrbital()
@@ -133,7 +133,7 @@ public class ORBITALS
             repairCost = new Money {ingame = 50},
             cost = new Money(){ ingame = 0 },
             required_sinners = 45000000,
-            requires_stars = LEVELS.getLevesNum() * 3,
+            requires_stars = LEVELS.getLevelsNum() * 3,
         },
 
         new RecordOrbital()
@@ -146,7 +146,7 @@ public class ORBITALS
             repairCost = new Money {ingame = 50},
             cost = new Money(){ ingame = 0 },
             required_sinners = 65000000,
-            requires_stars = LEVELS.getLevesNum() * 3,
+            requires_stars = LEVELS.getLevelsNum() * 3,
         },
 
         new RecordOrbital()
@@ -159,7 +159,7 @@ public class ORBITALS
             repairCost = new Money {ingame = 50},
             cost = new Money(){ ingame = 0 },
             required_sinners = 150000000,
-            requires_stars = LEVELS.getLevesNum() * 3,
+            requires_stars = LEVELS.getLevelsNum() * 3,
         },
 
         new RecordOrbital()
@@ -172,7 +172,7 @@ public class ORBITALS
             repairCost = new Money {ingame = 50},
             cost = new Money(){ ingame = 0 },
             required_sinners = 250000000,
-            requires_stars = LEVELS.getLevesNum() * 3,
+            requires_stars = LEVELS.getLevelsNum() * 3,
         },
 
         new RecordOrbital()

@@ -69,6 +69,6 @@ public class ResultsData
 	/// </summary>
 	public override string ToString ()
 	{
-		return "ResultsData: [count=" + LEVELS.getLevesNum() + "]";
+		return "ResultsData: [count=" + LEVELS.getLevelsNum() + "]";
 	}
 }

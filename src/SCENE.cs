@@ -58,7 +58,7 @@ public class SCENE : ObjBase
 		SoundManager.MANAGER.startSound(soundEnvironment);
 		transform.parent = ObjBase.Root.transform;
 		if (!ACCOUNT.IsFull() && !BANNER.IsVisible()) BANNER.Create();
-		ACCOUNT.CheckfflineOrbitalCollected();
+		ACCOUNT.CheckOfflineOrbitalCollected();
 		ACCOUNT.Save();
 
 		CheckRating();

@@ -234,7 +234,7 @@ public class SceneMain : SCENE {
         if (txtInfo != null) {
             txtIntro = txtInfo.GetComponent<ObjectText>();
             // The finish text is shown once every level counts as destroyed.
-            if (LEVELS.getTotalDestroyed() < LEVELS.getLevesNum()) {
+            if (LEVELS.getTotalDestroyed() < LEVELS.getLevelsNum()) {
                 txtIntro.setText(TXT_INTRO);
             } else {
                 txtIntro.setText(TXT_FINISH);
