@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 /// <summary>
-/// Data for one city target: its cost, repair terms and the conditions that unlock it.
+/// Data for one orbital station: its cost, repair terms and the conditions that unlock it.
 /// </summary>
 [System.Serializable]
 public class RecordOrbital

@@ -1,6 +1,6 @@
 using System;
 /// <summary>
-/// Links a scene to a time value; the shown code does not read it.
+/// Links a scene to a time value: the daily task's city and the file time after which TASK picks it.
 /// </summary>
 [System.Serializable]
 public class RecordTask
