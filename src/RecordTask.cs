@@ -1,6 +1,6 @@
 using System;
 /// <summary>
-/// Links a scene to a time value: the daily task's city and the file time after which TASK picks it.
+/// Links a scene to a time value: the bonus city that TASK offers and the file time after which it picks one.
 /// </summary>
 [System.Serializable]
 public class RecordTask
