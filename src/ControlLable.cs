@@ -136,9 +136,9 @@ public class ControlLable : TouchObject
 
     public void RedrawText(LevelData level)
     {
-        Menu.setText(this.objLable, "count", PUBLIC.intToBillion(level.population));
+        Menu.setText(this.objLable, "count", PUBLIC.intToMillion(level.population));
         Menu.setText(this.objLable, "name", getCityName(level.cityName.getString()));
-        Menu.setText(this.objLable, "collected", PUBLIC.intToBillion(ACCOUNT.GetCollected(level.id)));
+        Menu.setText(this.objLable, "collected", PUBLIC.intToMillion(ACCOUNT.GetCollected(level.id)));
     }
 
     protected override void Update_This()

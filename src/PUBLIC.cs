@@ -29,16 +29,16 @@ public static class PUBLIC
 		return "-en";
 	}
 
-	public static string intToBillion(int n)
+	public static string intToMillion(int n)
 	{
-		return longToBillion(n);
+		return longToMillion(n);
 	}
 
 	/// <summary>
 	/// The amount in millions with up to two decimals, e.g. 2252439 gives "2.25". A negative
 	/// amount (no result yet) shows as "0".
 	/// </summary>
-	public static string longToBillion(long n)
+	public static string longToMillion(long n)
 	{
 		return (System.Math.Max(0L, n) / 1000000.0).ToString("0.##", CultureInfo.InvariantCulture);
 	}

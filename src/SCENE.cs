@@ -15,7 +15,7 @@ public class SCENE : ObjBase
 
 	protected StringLocalized TXT_FINISH = new StringLocalized { en = "INFECTION IS TEMPORARY SUSPENDED. Waiting for instructions!",
 														   ru = "ИНФЕКЦИЯ ОСТАНОВЛЕНА. Ждите новых указаний!" };
-	protected StringLocalized TXT_BILLION = new StringLocalized { en = "million", ru = "млн." };
+	protected StringLocalized TXT_MILLION = new StringLocalized { en = "million", ru = "млн." };
 	public static StringLocalized strCoins = new StringLocalized { en = "coins", ru = "монет" };
 
 	protected StringLocalized strNextNo = new StringLocalized { en = "all cities destroyed", ru = "все города разрушены" };
@@ -216,8 +216,8 @@ public class SCENE : ObjBase
 
 		string str=strNextNo.getString();
 		// Remaining needed equals the next level's minSinners minus total collected, shown in
-		// millions (PUBLIC.longToBillion divides by a million), as both labels say.
-		if(nextLevel!=null) str=PUBLIC.insertString(strNext.getString(), '%', PUBLIC.longToBillion(nextLevel.minSinners-collected)+" "+TXT_BILLION.getString());
+		// millions, as both labels say.
+		if(nextLevel!=null) str=PUBLIC.insertString(strNext.getString(), '%', PUBLIC.longToMillion(nextLevel.minSinners-collected)+" "+TXT_MILLION.getString());
 
 		// Title
 		var text = createObjectText (new StringLocalized { en="x", ru="x"}, 18, FONT.FontType.GREY,Container2D.getContainer());
