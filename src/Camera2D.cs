@@ -44,7 +44,7 @@ class Camera2D : MonoBehaviour
 
 	public float getViewSize()
 	{
-		float screenRadio = (float)Screen.width / (float)Screen.height; 
+		float screenRadio = (float)Screen.width / Screen.height; 
 		float targetRadio = getTargetScreenWidth() / getTargetScreenHeight();
 
 		// For narrower screens, half the larger side is used, which is 512.

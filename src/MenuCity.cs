@@ -92,7 +92,7 @@ public class MenuCity : Menu
 				{
 					// The missing count is divided by the orbital's mutants per hour, which is
 					// sinnerFrequency * 60. The result is rounded up.
-					int hours_required = Mathf.CeilToInt((float)num / (recordOrbital.sinnerFrequency * 60));
+					int hours_required = Mathf.CeilToInt(num / (recordOrbital.sinnerFrequency * 60));
 					Debug.LogError("recordOrbital.sinnerFrequency:=> " + recordOrbital.sinnerFrequency);
 
 					int intDays = Mathf.FloorToInt(hours_required / 60f);

@@ -154,7 +154,7 @@ public class MenuOrbital : Menu
 			
 			// Positive means coins are missing for the repair. Zero or less means it is
 			// affordable.
-			int lack = (int)orbital.repairCost.ingame - ACCOUNT.GetMoney().ingame;
+			int lack = orbital.repairCost.ingame - ACCOUNT.GetMoney().ingame;
 
 			Menu.setText(objAbout, "text-repare", string.Empty );
 

@@ -68,7 +68,7 @@ public class MenuResults : ObjBase {
   private ObjectText getText(string objName) {
     GameObject obj = findWithNameDeep(objName);
     if(obj != null) {
-      return obj.GetComponent<ObjectText>() as ObjectText;
+      return obj.GetComponent<ObjectText>();
     }
     return null;
   }
@@ -195,7 +195,7 @@ public class MenuResults : ObjBase {
       textObjGo.transform.parent = this.transform;  
       textObjGo.transform.localPosition = Vector3.zero;  
       
-      GameObject textObj = (GameObject)UnityEngine.Object.Instantiate(GameObject.Find("AllText3D"));  
+      GameObject textObj = UnityEngine.Object.Instantiate(GameObject.Find("AllText3D"));  
       textObj.transform.SetParent(this.transform);  
       textObj.transform.localPosition = pos;  
       textObj.transform.localRotation =  Quaternion.identity;    

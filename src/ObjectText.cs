@@ -368,7 +368,7 @@ public class ObjectText : ObjBase
         // Copies a template object named "AllText3D" that must exist in the scene and have a
         // TextMesh. The empty "3dTExt" object created above is left as an extra child until the
         // next redraw.
-        GameObject obj = Instantiate(GameObject.Find("AllText3D")) as GameObject;
+        GameObject obj = Instantiate(GameObject.Find("AllText3D"));
         obj.transform.SetParent(transform);
         obj.transform.localPosition = pos;
         obj.transform.localRotation = Quaternion.identity;

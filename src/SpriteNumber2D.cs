@@ -83,7 +83,7 @@ public class SpriteNumber2D : ObjBase
       {
          float div = Mathf.Pow(10,i+1);
          // Digit at 10^i: for 345 and i = 1, 345 - 3*100 = 45, and floor(45/10) = 4.
-         int v =  Mathf.FloorToInt((float)(n - Mathf.Floor((float)n/div) * div) / Mathf.Pow(10, i));
+         int v =  Mathf.FloorToInt((n - Mathf.Floor(n/div) * div) / Mathf.Pow(10, i));
          
          GameObject o = updateDigit(i, v);
          

@@ -162,7 +162,7 @@ public class SpriteTextureMap2D : ObjBase
 		
 		// Moves the quad so the pivot lands at the origin. With size (100,50) and zero (0.5,0.5),
 		// the corners span (-50,-25) to (50,25).
-		Vector3 shift 			= (Vector2) Vector2.Scale(zero, size);
+		Vector3 shift 			= Vector2.Scale(zero, size);
 		
 		for (int i = 0; i < vertex.Length; i++)
 		{
@@ -214,7 +214,7 @@ public class SpriteTextureMap2D : ObjBase
 										new Vector3(size.x, 0, 0)
 									};
 		
-		Vector3 shift 			= (Vector2) Vector2.Scale(zero, size);
+		Vector3 shift 			= Vector2.Scale(zero, size);
 		
 		for (int i = 0; i < vertex.Length; i++)
 		{
@@ -282,7 +282,7 @@ public class SpriteTextureMap2D : ObjBase
 		if (meshSample == null)
 			meshSample = CreateMesh(localsize, zero + zeroOffset, textureCoords, r);
 		
-		meshFilter.sharedMesh = (Mesh) Instantiate(meshSample);
+		meshFilter.sharedMesh = Instantiate(meshSample);
 		
 		ResizeMesh(meshFilter.sharedMesh, localsize, zero + zeroOffset , textureCoords, r);
 	}
