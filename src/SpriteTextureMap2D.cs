@@ -247,14 +247,12 @@ public class SpriteTextureMap2D : ObjBase
 									{	0, 1, 2, 0, 2, 3
 									};
 
-		Mesh localMesh = new Mesh
+		return new Mesh
 		{
 			vertices = vertex,
 			uv = uv,
 			triangles = triangle
 		};
-		
-		return localMesh;
 	}
 	
 	private void InitializeMesh()
@@ -265,26 +263,26 @@ public class SpriteTextureMap2D : ObjBase
 		// Scale comes from setSize and multiplies the atlas frame size.
 		Vector2 localsize = new Vector2(size.x * scale.x, size.y * scale.y);
 		
-		bool r = false;
+		bool rotated = false;
 		
 		if (mapItem != null)
-			r = mapItem.textureRotated;
+			rotated = mapItem.textureRotated;
 
 		
 		// An existing mesh is rewritten in place. Otherwise the filter gets a copy of meshSample,
 		// so the sample itself is never edited.
 		if (meshFilter.sharedMesh != null)
 		{
-			ResizeMesh(meshFilter.sharedMesh, localsize, zero + zeroOffset, textureCoords, r);
+			ResizeMesh(meshFilter.sharedMesh, localsize, zero + zeroOffset, textureCoords, rotated);
 			return;
 		}
 		
 		if (meshSample == null)
-			meshSample = CreateMesh(localsize, zero + zeroOffset, textureCoords, r);
+			meshSample = CreateMesh(localsize, zero + zeroOffset, textureCoords, rotated);
 		
 		meshFilter.sharedMesh = Instantiate(meshSample);
 		
-		ResizeMesh(meshFilter.sharedMesh, localsize, zero + zeroOffset , textureCoords, r);
+		ResizeMesh(meshFilter.sharedMesh, localsize, zero + zeroOffset , textureCoords, rotated);
 	}
 
 	public void setZeroOffset(Vector2 offset)

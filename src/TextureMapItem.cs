@@ -37,31 +37,29 @@ public class TextureMapItem{
 	}
 	
 	private Rect getRect(object val){
-		Rect r;
-		r = new Rect();
+		Rect rect = new Rect();
 		if(val != null){
 			// Braces become spaces before splitting on commas, so "{{1,2},{3,4}}" yields x 1, y 2,
 			// width 3, height 4.
 			string[] tokens = ((string)val).Replace('{',' ').Replace('}',' ').Split(new char[]{','});
-			r = new Rect( float.Parse(tokens[0]), float.Parse(tokens[1]), float.Parse(tokens[2]), float.Parse(tokens[3]) );
+			rect = new Rect( float.Parse(tokens[0]), float.Parse(tokens[1]), float.Parse(tokens[2]), float.Parse(tokens[3]) );
 		}
-		return r;
+		return rect;
 	}
 	
 	private Vector2 getVector2(object val){
-		Vector2 v2;
-		v2 = Vector2.zero;
+		Vector2 vector = Vector2.zero;
 		if(val != null){
 			// "{5,6}" gives tokens " 5" and "6 "; fewer than two tokens throws.
 			string[] tokens = ((string)val).Replace('{',' ').Replace('}',' ').Split(new char[]{','});
-			v2 = new Vector2( float.Parse(tokens[0]), float.Parse(tokens[1]) );
+			vector = new Vector2( float.Parse(tokens[0]), float.Parse(tokens[1]) );
 		}
-		return v2;
+		return vector;
 	}
 	
 	public override string ToString ()
 	{
-		return string.Concat(new string[]{"TextureMapItem[ picture=" + picName, ", spriteColorRect=", spriteColorRect.ToString(), ", spriteOffset=", spriteOffset.ToString(), ", spriteSize=", spriteSize.ToString(), ", spriteSourceSize=", spriteSourceSize.ToString(), ", spriteTrimmed=", spriteTrimmed.ToString(), ", textureRect=", textureRect.ToString(), ", textureRotated=", textureRotated.ToString(), "]"});
+		return "TextureMapItem[ picture=" + picName + ", spriteColorRect=" + spriteColorRect.ToString() + ", spriteOffset=" + spriteOffset.ToString() + ", spriteSize=" + spriteSize.ToString() + ", spriteSourceSize=" + spriteSourceSize.ToString() + ", spriteTrimmed=" + spriteTrimmed.ToString() + ", textureRect=" + textureRect.ToString() + ", textureRotated=" + textureRotated.ToString() + "]";
 	}
 	
 }
