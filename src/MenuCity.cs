@@ -46,14 +46,14 @@ public class MenuCity : Menu
 		if( LEVELS.levelAvailable( level ) )
 		{
 				
-			string pButton = RecordLocalization.getStringLoc("TXT_DESTROY").getString();			
+			string buttonLabel = RecordLocalization.getStringLoc("TXT_DESTROY").getString();			
 			int collected = ACCOUNT.GetCollected( level.id );
 			// Cities already played show the collected count and the "again" label. Otherwise the
 			// city is marked ready.
 			if( collected > 0 )
 			{
 				textCollected.text = RecordLocalization.getStringLoc("txt_collected").getString() + ": " + ObjBase.intToString( collected );
-				pButton = RecordLocalization.getStringLoc("txt_again").getString();
+				buttonLabel = RecordLocalization.getStringLoc("txt_again").getString();
 			}
 			else
 			{
@@ -61,7 +61,7 @@ public class MenuCity : Menu
 				textStatus.text = RecordLocalization.getStringLoc("txt_ready").getString();
 				textStatus.color = colorStatusReady;
 			}
-			textButton.text = pButton;
+			textButton.text = buttonLabel;
 
 			// OnStart sends this message up the hierarchy. It stays null for a closed city, whose
 			// start button is hidden.
@@ -81,24 +81,24 @@ public class MenuCity : Menu
 
 			// Number of mutants still missing before the city opens. Zero or less means only the
 			// previous city still has to be destroyed.
-			long num = level.minSinners - ACCOUNT.GetTotalCollected();
-			Debug.LogError("Num=> " + num);
-			if( num > 0)
+			long sinnersMissing = level.minSinners - ACCOUNT.GetTotalCollected();
+			Debug.LogError("Num=> " + sinnersMissing);
+			if( sinnersMissing > 0)
 			{
 				StringLocalized strLabel = RecordLocalization.getStringLoc("txt_kill_them");
 				RecordOrbital recordOrbital = ORBITALS.GetRecordOrbital( ACCOUNT.GetOrbitalId() );
 
 				if (recordOrbital != null)
 				{
-					// The missing count is divided by the orbital's mutants per hour, which is
-					// sinnerFrequency * 60. The result is rounded up.
-					int hours_required = Mathf.CeilToInt(num / (recordOrbital.sinnerFrequency * 60));
+					// The missing count is divided by the orbital's mutants per minute, which is
+					// sinnerFrequency (per second) * 60. The result is rounded up to whole minutes.
+					int minutes_required = Mathf.CeilToInt(sinnersMissing / (recordOrbital.sinnerFrequency * 60));
 					Debug.LogError("recordOrbital.sinnerFrequency:=> " + recordOrbital.sinnerFrequency);
 
-					int intDays = Mathf.FloorToInt(hours_required / 60f);
-					hours_required -= intDays * 60;
+					int intHours = Mathf.FloorToInt(minutes_required / 60f);
+					minutes_required -= intHours * 60;
 
-					string strDate = intDays.ToString() + " " + strHour.getString() + " " + hours_required.ToString() + " " + strMin.getString();
+					string strDate = intHours.ToString() + " " + strHour.getString() + " " + minutes_required.ToString() + " " + strMin.getString();
 					textRequired.text = PUBLIC.insertString( strLabel.getString(), '%', strDate );
 				}
 				else
@@ -108,7 +108,7 @@ public class MenuCity : Menu
 					textRequired.text = PUBLIC.insertString( strRequied.getString(), '%', ObjBase.intToString( level.minSinners ) );
 				}
 
-				textMore.text = PUBLIC.insertString( strMore.getString(), '%', Tools.longToString( num ) );
+				textMore.text = PUBLIC.insertString( strMore.getString(), '%', Tools.longToString( sinnersMissing ) );
 			}
 			else
 			{
