@@ -43,21 +43,21 @@ public class MenuResults : ObjBase {
     // here.
     button.AddComponent<TouchObject>().onTapMessage = "REPLAY";
     pos = button.transform.localPosition;
-    float H = Screen.height / 2f;
+    float halfHeight = Screen.height / 2f;
     Vector2 bannerSize = BANNER.getSize();
     // Places the button 35 units above the banner's top edge. With a 1080-pixel screen and a
     // 100-high banner, y = -(540 - 100 - 35) = -405.
-    pos.y = -(H - bannerSize.y - 35);
+    pos.y = -(halfHeight - bannerSize.y - 35);
     button.transform.localPosition = pos;
 
     //exit
     GameObject buttonExit = findWithNameDeep("button-exit");
     buttonExit.AddComponent<TouchObject>().onTapMessage = "MESSAGE_EXITGAME";
     pos = buttonExit.transform.localPosition;
-    float exitH = Screen.height / 2f;
+    float exitHalfHeight = Screen.height / 2f;
     Vector2 exitBannerSize = BANNER.getSize();
     // Same offset as the replay button, so both sit on one row above the banner.
-    pos.y = -(exitH - exitBannerSize.y - 35);
+    pos.y = -(exitHalfHeight - exitBannerSize.y - 35);
     buttonExit.transform.localPosition = pos;
   }
 
@@ -105,8 +105,8 @@ public class MenuResults : ObjBase {
       // Adds a red mesh label only when the English text is the one shown. Each redraw adds
       // another label.
       if(strBest.getString() == "最佳: "){
-        Vector3 testPosBest = new Vector3(-140,-22,0); 
-        this.Set3DTextBest("最佳:",testPosBest,TextAnchor.MiddleCenter,Color.red, 100);
+        Vector3 posBest = new Vector3(-140,-22,0); 
+        this.Set3DText("最佳:",posBest,TextAnchor.MiddleCenter,Color.red, 100);
       }
       Debug.LogError("MenuResults.cs:=> "+ strBest.getString() +intToString(best));
     }
@@ -151,8 +151,8 @@ public class MenuResults : ObjBase {
       } else {
         Debug.Log ("~~~~~~~ " + availableLevel.cityName.getString()             );   
         if(strNext.getString() == "next city available: "){
-          Vector3 testPosNext = new Vector3(0,-75,0);
-          this.Set3DTextBest("下一关!!!",testPosNext,TextAnchor.MiddleCenter,Color.red, 100);
+          Vector3 posNext = new Vector3(0,-75,0);
+          this.Set3DText("下一关!!!",posNext,TextAnchor.MiddleCenter,Color.red, 100);
         }
         txtNext.setTextAll(strNext.getString()+availableLevel.cityName.getString());
         txtNext.redraw();
@@ -188,7 +188,7 @@ public class MenuResults : ObjBase {
   /// <summary>
   /// Copies the scene object "AllText3D" under this menu. It throws if that object is missing.
   /// </summary>
-  void Set3DTextBest(string str, Vector3 pos ,TextAnchor anchor,Color fontColor, int Fontsize)  
+  void Set3DText(string str, Vector3 pos ,TextAnchor anchor,Color fontColor, int fontSize)  
   {  
       // This empty object is parented but never used afterwards.
       GameObject textObjGo = new GameObject("3dTExt");  
@@ -205,7 +205,7 @@ public class MenuResults : ObjBase {
       textMesh.text = str;  
       textMesh.anchor =  anchor; 
       textMesh.color = fontColor;
-      textMesh.fontSize = Fontsize;
+      textMesh.fontSize = fontSize;
 
   } 
   private StringLocalized strBest = new StringLocalized

@@ -359,7 +359,7 @@ public class ObjectText : ObjBase
     }
 
 
-    void Set3DText(string str, Vector3 pos, TextAnchor anchor, Color fontColor, int Fontsize)
+    void Set3DText(string str, Vector3 pos, TextAnchor anchor, Color fontColor, int fontSize)
     {
         GameObject gameobj = new GameObject("3dTExt");
         gameobj.transform.parent = this.transform;
@@ -374,12 +374,12 @@ public class ObjectText : ObjBase
         obj.transform.localRotation = Quaternion.identity;
         obj.transform.localScale = Vector3.one;
 
-        TextMesh texture = obj.transform.GetComponent<TextMesh>();
-        texture.text = str;
-        texture.anchor = anchor;
+        TextMesh textMesh = obj.transform.GetComponent<TextMesh>();
+        textMesh.text = str;
+        textMesh.anchor = anchor;
 
-		texture.color = fontColor;
-		texture.fontSize = Fontsize;
+		textMesh.color = fontColor;
+		textMesh.fontSize = fontSize;
     }
 
 
