@@ -47,10 +47,10 @@ public class Container2D : ObjBase {
 	public static void Add(GameObject obj) {
 		Container2D.init();
 		
-		Vector3 sc1 = Container2D.container2D.transform.localScale;
-		Vector3 sc2 = obj.transform.localScale;
+		Vector3 containerScale = Container2D.container2D.transform.localScale;
+		Vector3 objScale = obj.transform.localScale;
 		
-		obj.transform.localScale = new Vector3(sc1.x * sc2.x, sc1.y * sc2.y, sc1.z * sc2.z);
+		obj.transform.localScale = new Vector3(containerScale.x * objScale.x, containerScale.y * objScale.y, containerScale.z * objScale.z);
 		
 		obj.transform.position = Container2D.container2D.transform.position;
 		obj.transform.rotation = Container2D.container2D.transform.rotation;

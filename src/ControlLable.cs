@@ -27,17 +27,17 @@ public class ControlLable : TouchObject
     }
 
     private GameObject getLable() {
-        GameObject o = null;
+        GameObject lable = null;
 
         for (int i = 0; i < transform.childCount; i++) {
             GameObject objChild = transform.GetChild(i).gameObject;
 
             if(objChild.name.Contains("LABLE")) {
-                o = objChild;
+                lable = objChild;
             }
         }
 
-        return o;
+        return lable;
     }
 
 
@@ -124,14 +124,14 @@ public class ControlLable : TouchObject
     }
 
     private string getCityName(string cityName) {
-        string[] nns = cityName.Split(',');
+        string[] names = cityName.Split(',');
 
-        if(nns == null || nns.Length < 1)  {
-            nns = new string[1];
-            nns[0] = this.level.cityName.getString();
+        if(names == null || names.Length < 1)  {
+            names = new string[1];
+            names[0] = this.level.cityName.getString();
         }
 
-        return nns[0];
+        return names[0];
     }
 
     public void RedrawText(LevelData level)

@@ -23,9 +23,9 @@ public class Money {
   public bool More(Money money) {
     // Weights are real > special > ingame. A double holds about 15 digits, so the ingame part
     // still counts beside the real one.
-    double v0 = real * 1e11 + special * 1e6 + ingame;
-    double v1 = money.real * 1e11 + money.special * 1e6 + money.ingame;
-    if(v0 > v1) {
+    double value = real * 1e11 + special * 1e6 + ingame;
+    double otherValue = money.real * 1e11 + money.special * 1e6 + money.ingame;
+    if(value > otherValue) {
       return true;
     } else {
       return false;

@@ -27,8 +27,8 @@ public class ObjectLocalized : ObjBase {
 		if (stm!=null) {
 			// Everything after the first dot is dropped: "cat.png" becomes "cat" + suffix +
 			// ".png".
-			string[] ss = stm.getPictureName().Split('.');
-			stm.setPictureName(ss[0]+PUBLIC.getLocalSuffix()+".png");
+			string[] parts = stm.getPictureName().Split('.');
+			stm.setPictureName(parts[0]+PUBLIC.getLocalSuffix()+".png");
 		}
 	}//updateSprite
 	

@@ -18,40 +18,40 @@ public class SpriteNumber2D : ObjBase
    }
    
    
-   private GameObject updateDigit(int n, int v)
+   private GameObject updateDigit(int slot, int digit)
    {
-      GameObject prev = null;
+      GameObject spr = null;
       
-      if (n < sprs.Length)
+      if (slot < sprs.Length)
       {
-         if (sprs[n] != null)
+         if (sprs[slot] != null)
          {
              // update
-             prev = sprs[n];
-             prev.GetComponent <SpriteTextureMap2D>().setPictureName(prefix + v.ToString() + ".png");
+             spr = sprs[slot];
+             spr.GetComponent <SpriteTextureMap2D>().setPictureName(prefix + digit.ToString() + ".png");
          }
          else
          {
             // init
-            sprs[n] = ResourceManager.createSprite("interface", prefix + v.ToString());
-            prev = sprs[n];
+            sprs[slot] = ResourceManager.createSprite("interface", prefix + digit.ToString());
+            spr = sprs[slot];
          }
       }
       
-      return prev;
+      return spr;
    }
    
-   private void clearDigit(int n)
+   private void clearDigit(int slot)
    {
       // Slot 0 is never cleared here, because every value keeps a units digit.
-      if (n < sprs.Length && n > 0)
+      if (slot < sprs.Length && slot > 0)
       {
-         GameObject obj = sprs[n];
+         GameObject obj = sprs[slot];
          
          if (obj != null)
             Delete(obj);
          
-         sprs[n] = null;
+         sprs[slot] = null;
       }
    }
 
@@ -83,20 +83,20 @@ public class SpriteNumber2D : ObjBase
       {
          float div = Mathf.Pow(10,i+1);
          // Digit at 10^i: for 345 and i = 1, 345 - 3*100 = 45, and floor(45/10) = 4.
-         int v =  Mathf.FloorToInt((n - Mathf.Floor(n/div) * div) / Mathf.Pow(10, i));
+         int digit =  Mathf.FloorToInt((n - Mathf.Floor(n/div) * div) / Mathf.Pow(10, i));
          
-         GameObject o = updateDigit(i, v);
+         GameObject digitSpr = updateDigit(i, digit);
          
          // Each lower digit sits one width of the higher digit to its right and is parented to it.
          // The chain therefore ends at the leading digit, which alone is anchored under this
          // transform.
          if (prev != null)
          {
-            prev.transform.position = o.transform.position + shift * PUBLIC.getSpriteSize(o).x;
-            prev.transform.parent = o.transform;
+            prev.transform.position = digitSpr.transform.position + shift * PUBLIC.getSpriteSize(digitSpr).x;
+            prev.transform.parent = digitSpr.transform;
          }
          
-         prev = o;
+         prev = digitSpr;
       }
       
       prev.transform.position = transform.position;
