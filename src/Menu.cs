@@ -237,26 +237,26 @@ public class Menu : ObjBase
 	//*************************************
 	protected void setCost(string itemName, int ingame, string costStr)
 	{
-		string lable1 = new StringLocalized()
+		string lableFor = new StringLocalized()
 		{
 			ru="за ",
 			en="for ",
 		}.getString();
 
-		string cost = lable1 + costStr;
+		string cost = lableFor + costStr;
         
-        GameObject obj1 = findWithNameDeep(itemName);
+        GameObject objItem = findWithNameDeep(itemName);
         
-        Debug.Log (">>>>>>>> setCost ingame=" + ingame + " cost=" + costStr + " item=" + obj1);
+        Debug.Log (">>>>>>>> setCost ingame=" + ingame + " cost=" + costStr + " item=" + objItem);
         
         // Throws if the item or its "coins-text" or "price-text" child is missing; there is no
         // null check here.
-        ObjectText ocoins = findWithNameDeep(obj1, "coins-text").GetComponent<ObjectText>();
+        ObjectText ocoins = findWithNameDeep(objItem, "coins-text").GetComponent<ObjectText>();
         ocoins.setTextAll( ingame.ToString() );
         Debug.LogError("Menu.cs:=> "+ingame.ToString());
         ocoins.redraw();
         
-        ObjectText ocost = findWithNameDeep(obj1, "price-text").GetComponent<ObjectText>();
+        ObjectText ocost = findWithNameDeep(objItem, "price-text").GetComponent<ObjectText>();
         ocost.setTextAll( cost );
         Debug.LogError("Menu.cs:=> "+cost);
         ocost.redraw();

@@ -14,7 +14,7 @@ public class MenuAlert : Menu
 	/// </summary>
 	private void Awake()
 	{
-		setBonus();
+		setBankBonus();
 
 		Activate();
 	}
@@ -36,7 +36,7 @@ public class MenuAlert : Menu
 		}
 	}
 	
-	private void setBonus()
+	private void setBankBonus()
 	{
 		SetBonus( new Money() { ingame = SCENE.getBankBonus() } );
 	}

@@ -51,15 +51,15 @@ public class MenuOrbital : Menu
 	StringLocalized strCoins = new StringLocalized() { en = "coins" , ru = "монет"};
 
 	/// <summary>
-	/// val1 is the rate per second, so it is multiplied by 3600 to show a per-hour figure. Example:
-	/// 2 per second shows 7200 mutants/h.
+	/// sinnersPerSecond is multiplied by 3600 to show a per-hour figure. Example: 2 per second
+	/// shows 7200 mutants/h.
 	/// </summary>
-	void SetValues(GameObject objParent, float val1, float val2)
+	void SetValues(GameObject objParent, float sinnersPerSecond, float repairHours)
 	{
-		string strVal = Tools.longToString( (long)(val1 * 3600) );
+		string strVal = Tools.longToString( (long)(sinnersPerSecond * 3600) );
 		setText(objParent, "text-val1", strVal + " " + new StringLocalized() { en = "mutants/h."	, ru = "мутант/ч."	}.getString() );
 		setText(objParent, "text-val2", new StringLocalized() { en = "every"						, ru = "каждые"	}.getString() + " " + 
-										val2.ToString() + " " + 
+										repairHours.ToString() + " " + 
 										new StringLocalized() { en = "hours"						, ru = "часов"	}.getString() );
 	}
 

@@ -73,9 +73,7 @@ public class MenuSettings : Menu {
     
     Delete(obj);
     
-    obj = button;
-    
-    return obj;
+    return button;
   }
 
   private void purchaseRestore() {
