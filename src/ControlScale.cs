@@ -42,11 +42,11 @@ public class ControlScale : ObjBase {
         GameObject objFiller = findWithNameDeep("filler");
 
         if (objFiller != null) {
-            SpriteNumber2D s = objFiller.GetComponent<SpriteNumber2D>();
+            SpriteNumber2D fillerSpr = objFiller.GetComponent<SpriteNumber2D>();
 
-            if (s != null)
+            if (fillerSpr != null)
             {
-                this.fillSize = s.getSize();
+                this.fillSize = fillerSpr.getSize();
             }
         }
 

@@ -498,19 +498,19 @@ public class Menu : ObjBase
 			}
 		}
 		
-		Menu [] rez = new Menu[temp.Count+1];
+		Menu [] result = new Menu[temp.Count+1];
 		
 		if (temp.Count > 0)
 		{
 			for (int i=0; i<temp.Count; i++)
 			{
-				rez[i] = (Menu) temp[i];
+				result[i] = (Menu) temp[i];
 			}
 		}
 		
-		rez[rez.Length-1] = menu;
+		result[result.Length-1] = menu;
 
-		return rez;
+		return result;
 	}
 	
 	// open menu

@@ -155,15 +155,15 @@ public class ResourceManager : MonoBehaviour
 			num = ResourceManager.createSprite ("interface", prefix + "0");				
 		} else {
 			for (int i=0; n >= Mathf.Pow (10, i); i++) {
-				float v = Mathf.Pow (10, i + 1);
+				float div = Mathf.Pow (10, i + 1);
 				// Takes digit i: (n mod 10^(i+1)) / 10^i. For i=1 and n=305, that is 5 / 10, which
 				// floors to 0.
-				GameObject g = createSprite ("interface", prefix + (Mathf.Floor ((n - Mathf.Floor (n / v) * v) / Mathf.Pow (10, i))).ToString ());
+				GameObject digitSpr = createSprite ("interface", prefix + (Mathf.Floor ((n - Mathf.Floor (n / div) * div) / Mathf.Pow (10, i))).ToString ());
 				if (num != null) {
-					num.transform.position = g.transform.position + dir * PUBLIC.getSpriteSize (g).x;
-					num.transform.parent = g.transform;
+					num.transform.position = digitSpr.transform.position + dir * PUBLIC.getSpriteSize (digitSpr).x;
+					num.transform.parent = digitSpr.transform;
 				}
-				num = g; 
+				num = digitSpr; 
 			}
 		}
 		return num;
